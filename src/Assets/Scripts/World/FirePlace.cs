@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class FirePlace : Useable {
+
+	public GameObject fireParticles;
+
+	void Start () {
+	
+		GameObject fire = Instantiate(fireParticles,transform.position,transform.rotation) as GameObject;
+	}
+	
+	void Update () {
+	
+		base.Update();
+	}
+
+
+	public void Used(string itemClass)
+	{
+		Debug.Log ("Fireplace overloaded used");
+		
+		base.Used (itemClass); 
+		
+		if(itemClass!=useWith.GetComponent<Item>().itemTypeClass)
+		{
+			return;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class CutsceneTrigger : MonoBehaviour 
+{
+	public Cutscene cutsceneToTrigger;
+	
+	// Use this for initialization
+	void Start () 
+	{
+		if(cutsceneToTrigger)
+		{
+			cutsceneToTrigger.SetTrigger(gameObject);
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		
+	}
+	
+	void OnTriggerEnter(Collider other)
+	{
+		cutsceneToTrigger.StartCutscene();
+	}
+}

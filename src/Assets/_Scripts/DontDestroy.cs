@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class DontDestroy : MonoBehaviour 
+{
+
+	// Use this for initialization
+	void Start () 
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		
+	}
+}
