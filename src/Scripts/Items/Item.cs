@@ -38,6 +38,10 @@ public class Item : MonoBehaviour {
 	
 	public void AddCollider()
 	{
+		if (collider == null)
+		{
+			gameObject.AddComponent(typeof(BoxCollider));
+		}
 	}
 	
 	public void UpdateItem()

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NPC : MonoBehaviour {
+
+	public string npcName = "NPC Name";
+}

@@ -1,0 +1,106 @@
+using UnityEngine;
+
+public class Player : MonoBehaviour {
+
+	public static bool pausePlayerMovement = false;
+	public static Vector3 playerPosition;
+	
+	public float walkSpeed = 4;
+	private Vector3 destination;
+	private bool buttonPressed;
+	
+	void Start () {
+		destination = transform.position;
+		Messenger<bool>.AddListener("button pressed", ButtonPressed);
+	}
+	
+	void ButtonPressed(bool pressed)
+	{
+		buttonPressed = pressed;
+	}
+	
+	void Update () {
+		//a tap reaches the world when it is let go and no gui button took it
+		if (Input.GetMouseButtonDown(0))
+		{
+			buttonPressed = false;
+		}
+		else if (Input.GetMouseButtonUp(0))
+		{
+			if (!buttonPressed)
+			{
+				Tap(Input.mousePosition);
+			}
+			buttonPressed = false;
+		}
+		
+		if (!pausePlayerMovement)
+		{
+			transform.position = Vector3.Lerp(transform.position, destination, walkSpeed * Time.deltaTime / Mathf.Max(Vector3.Distance(transform.position, destination), 0.001f));
+		}
+		playerPosition = transform.position;
+	}
+	
+	void Tap(Vector3 screenPos)
+	{
+		RaycastHit hit;
+		if (!Physics.Raycast(Camera.main.ScreenPointToRay(screenPos), out hit) || hit.collider.tag == "Button")
+		{
+			return;
+		}
+		GameObject tapped = hit.collider.gameObject;
+		GameObject gameController = GameObject.Find("GameController(Clone)");
+		
+		if (Cutscene.isPlaying)
+		{
+			if (tapped.GetComponent<Cutscene>())
+			{
+				tapped.GetComponent<Cutscene>().CutsceneClicked();
+			}
+			return;
+		}
+		if (pausePlayerMovement)
+		{
+			return;
+		}
+		
+		Item item = tapped.GetComponent<Item>();
+		Useable useable = tapped.GetComponent<Useable>();
+		Quest quest = tapped.GetComponent<Quest>();
+		Puzzle puzzle = tapped.GetComponent<Puzzle>();
+		
+		if (item && item.enabled && !item.pickedUp)
+		{
+			item.Pickup();
+		}
+		else if (useable)
+		{
+			if (!useable.noTouching && Vector3.Distance(transform.position, useable.transform.position) <= useable.clickRange)
+			{
+				gameController.GetComponent<UseableManager>().UseableClicked(useable);
+			}
+		}
+		else if (quest)
+		{
+			quest.QuestClicked();
+		}
+		else if (puzzle)
+		{
+			if (!puzzle.solved)
+			{
+				gameController.GetComponent<PuzzleManager>().PuzzleClicked(puzzle);
+			}
+		}
+		else
+		{
+			destination = new Vector3(hit.point.x, transform.position.y, hit.point.z);
+		}
+	}
+	
+	public void HidePlayer()
+	{
+		destination = transform.position;
+		transform.Find(OverController.playerMeshName).renderer.enabled = false;
+		enabled = false;
+	}
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Boots the game through the host's boot code for each test, on a fresh prefs file and fresh script statics.
+public abstract class GameTest : IDisposable
+{
+	static readonly List<(FieldInfo field, object value)> initialStatics = typeof(OverController).Assembly.GetTypes()
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<"))
+		.Select(f => (f, f.GetValue(null))).ToList();
+
+	protected readonly string prefsFile = Path.GetTempFileName();
+	protected OverController overController;
+	protected OvercontrollerGUI menu;
+
+	protected GameTest()
+	{
+		Console.SetError(TextWriter.Null);
+		foreach (var (field, value) in initialStatics)
+			field.SetValue(null, value is IList list && !(value is Array) ? Activator.CreateInstance(list.GetType()) : value);
+		UnityHost.UsePrefsFile(prefsFile);
+		overController = Boot.Start();
+		menu = overController.GetComponent<OvercontrollerGUI>();
+		Frames(3);
+	}
+
+	public void Dispose() => File.Delete(prefsFile);
+
+	protected static void Frames(int n) { for (int i = 0; i < n; i++) UnityHost.Frame(); }
+	protected static void Seconds(float s) => UnityHost.Run(s);
+
+	protected static GUIControl Control(string text) => UnityHost.Controls.FirstOrDefault(c => c.text.Trim() == text);
+	protected static bool Shows(string text) => Control(text) != null;
+
+	// Clicks the centre of the button drawn with this text, then lets the click's frame and the next run.
+	protected static void Click(string text)
+	{
+		GUIControl c = Control(text);
+		Assert.True(c != null, "no control \"" + text + "\" on screen: " + string.Join(" | ", UnityHost.Controls.Select(k => k.text)));
+		ClickAt(c.rect.x + c.rect.width / 2, c.rect.y + c.rect.height / 2);
+	}
+	protected static void ClickAt(float x, float y) { UnityHost.Click(x, y); Frames(2); }
+
+	protected static void Tap(GameObject target) { Assert.True(UnityHost.Tap(target), target.name + " is not in view"); Frames(2); }
+}
