@@ -29,6 +29,7 @@ public abstract class GameTest : IDisposable
 		UnityHost.UsePrefsFile(prefsFile);
 		overController = Boot.Start();
 		menu = overController.GetComponent<OvercontrollerGUI>();
+		Scenes.MainMenu();
 		Frames(3);
 	}
 
@@ -47,7 +48,24 @@ public abstract class GameTest : IDisposable
 		Assert.True(c != null, "no control \"" + text + "\" on screen: " + string.Join(" | ", UnityHost.Controls.Select(k => k.text)));
 		ClickAt(c.rect.x + c.rect.width / 2, c.rect.y + c.rect.height / 2);
 	}
+	protected static void ClickField() { GUIControl f = UnityHost.Controls.First(c => c.kind == "TextField"); ClickAt(f.rect.x + 1, f.rect.y + 1); }
 	protected static void ClickAt(float x, float y) { UnityHost.Click(x, y); Frames(2); }
 
 	protected static void Tap(GameObject target) { Assert.True(UnityHost.Tap(target), target.name + " is not in view"); Frames(2); }
+}
+
+// Scene content the tests build for the levels they use, as those scenes would hold it.
+public static class Scenes
+{
+	public static void MainMenu() => UnityHost.SetLevelContent("MainMenu", () => new GameObject("DummyLight", typeof(Light)).GetComponent<Light>().enabled = false);
+
+	// An island level: the Start spawn above a wide ground collider and a terrain.
+	public static void Island(string level, System.Action extra = null) => UnityHost.SetLevelContent(level, () =>
+	{
+		new GameObject("Start").transform.position = new Vector3(0, 1, 0);
+		var ground = new GameObject("Terrain", typeof(BoxCollider), typeof(MeshRenderer));
+		ground.GetComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+		ground.transform.position = new Vector3(0, -0.5f, 0);
+		extra?.Invoke();
+	});
 }

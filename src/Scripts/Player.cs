@@ -7,10 +7,10 @@ public class Player : MonoBehaviour {
 	
 	public float walkSpeed = 4;
 	private Vector3 destination;
+	private bool walking;
 	private bool buttonPressed;
 	
 	void Start () {
-		destination = transform.position;
 		Messenger<bool>.AddListener("button pressed", ButtonPressed);
 	}
 	
@@ -34,9 +34,11 @@ public class Player : MonoBehaviour {
 			buttonPressed = false;
 		}
 		
-		if (!pausePlayerMovement)
+		if (walking && !pausePlayerMovement)
 		{
-			transform.position = Vector3.Lerp(transform.position, destination, walkSpeed * Time.deltaTime / Mathf.Max(Vector3.Distance(transform.position, destination), 0.001f));
+			transform.LookAt(destination);
+			transform.position = Vector3.MoveTowards(transform.position, destination, walkSpeed * Time.deltaTime);
+			walking = transform.position != destination;
 		}
 		playerPosition = transform.position;
 	}
@@ -94,12 +96,13 @@ public class Player : MonoBehaviour {
 		else
 		{
 			destination = new Vector3(hit.point.x, transform.position.y, hit.point.z);
+			walking = true;
 		}
 	}
 	
 	public void HidePlayer()
 	{
-		destination = transform.position;
+		walking = false;
 		transform.Find(OverController.playerMeshName).renderer.enabled = false;
 		enabled = false;
 	}

@@ -748,6 +748,9 @@ public class OverController : MonoBehaviour
 		for(int i=0; i<totalNoofCutscenes; i++)
 			playedCutscenesArray[i] = 0;
 		
+		for(int i=0; i<totalNoofBadges; i++)
+			collectedBadgesArray[i] = 0;
+		
 		savedPos = Vector3.zero;
 		ClearSaveSlot(currentSaveSlot);
 		
