@@ -62,10 +62,11 @@ public static class Boot
 	static GameObject MainCamera()
 	{
 		var camera = new GameObject("Main Camera", typeof(Camera), typeof(AudioSource), typeof(GameCamera)) { tag = "MainCamera" };
-		HudButton(camera, "InventoryButton", new Vector3(-0.75f, 0.45f, 1));
-		HudButton(camera, "MapButton", new Vector3(-0.75f, -0.45f, 1));
-		HudButton(camera, "ItemButton", new Vector3(0.75f, -0.45f, 1));
-		HudButton(camera, "Quit", new Vector3(0.75f, 0.45f, 1));
+		// down the right edge of the screen, clear of the GUI windows' buttons
+		HudButton(camera, "InventoryButton", new Vector3(0.78f, 0.36f, 1));
+		HudButton(camera, "MapButton", new Vector3(0.78f, 0.18f, 1));
+		HudButton(camera, "ItemButton", new Vector3(0.78f, 0, 1));
+		HudButton(camera, "Quit", new Vector3(0.78f, -0.18f, 1));
 		return camera;
 	}
 
@@ -86,6 +87,7 @@ public static class Boot
 		game.playerPrefab = Player("Scout_M");
 		game.playerPrefabFemale = Player("Scout_F");
 		go.GetComponent<ItemManager>().guiManager = go.GetComponent<myGUI>();
+		go.GetComponent<myGUI>().itemManager = go.GetComponent<ItemManager>();
 
 		var puzzleCamera = new GameObject("PuzzleCamera", typeof(Camera));
 		puzzleCamera.transform.parent = go.transform;

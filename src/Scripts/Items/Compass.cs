@@ -8,11 +8,11 @@ public class Compass : Item {
 		
 		if (inUse)
 		{
-			myGUI.compassActive = false;			
+			myGUI.compassActive = true;			
 		}
 		else
 		{
-			myGUI.compassActive = true;					
+			myGUI.compassActive = false;					
 		}		
 		Debug.Log("Overloaded Use function");
 	}
