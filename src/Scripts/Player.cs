@@ -8,6 +8,7 @@ public class Player : MonoBehaviour {
 	public float walkSpeed = 4;
 	private Vector3 destination;
 	private bool walking;
+	private bool pressed;
 	private bool buttonPressed;
 	
 	void Start () {
@@ -23,15 +24,16 @@ public class Player : MonoBehaviour {
 		//a tap reaches the world when it is let go and no gui button took it
 		if (Input.GetMouseButtonDown(0))
 		{
+			pressed = true;
 			buttonPressed = false;
 		}
 		else if (Input.GetMouseButtonUp(0))
 		{
-			if (!buttonPressed)
+			if (pressed && !buttonPressed)
 			{
 				Tap(Input.mousePosition);
 			}
-			buttonPressed = false;
+			pressed = false;
 		}
 		
 		if (walking && !pausePlayerMovement)
