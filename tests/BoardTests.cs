@@ -6,13 +6,14 @@ public class BoardTests : MiniGameTest
 {
 	public BoardTests() => UnityHost.SetLevelContent("level_skate1", () =>
 	{
-		new GameObject("Start");
+		new GameObject("Start").transform.position = new Vector3(0, 0.2f, 0);
 		Box("MB_collision", new Vector3(0, -0.5f, 100), new Vector3(20, 1, 400));
-		GameObject board = Box("Board", new Vector3(0, 0.2f, 0), new Vector3(1, 0.4f, 2), false, typeof(Rigidbody), typeof(AudioSource), typeof(Board));
+		GameObject board = Box("Board", new Vector3(5, 0.2f, -9), new Vector3(1, 0.4f, 2), false, typeof(Rigidbody), typeof(AudioSource), typeof(Board));
 		Child(board, "Dust", Vector3.zero, typeof(ParticleEmitter));
 		GameObject wheels = Child(board, "WheelColliders", Vector3.zero, typeof(AudioSource));
 		foreach (string wheel in new[] { "BackleftWheelCollider", "BackRightWheelCollider", "FrontRightWheelCollider", "FrontLeftWheelCollider" })
 			Child(wheels, wheel, new Vector3(0, -0.1f, 0), typeof(WheelCollider)).GetComponent<WheelCollider>().radius = 0.2f;
+		board.tag = "Player";
 		Board script = board.GetComponent<Board>();
 		script.deck = new GameObject("Deck");
 		script.playerBoyPrefab = script.playerGirlPrefab = UnityHost.Prefab(() => Box("Boarder", Vector3.zero, new Vector3(0.5f, 1.6f, 0.5f), false, typeof(Animation)));
@@ -35,6 +36,9 @@ public class BoardTests : MiniGameTest
 	{
 		Launch("MOUNTAIN BOARD >", "TRACK 1 >");
 		Assert.Equal("level_skate1", Application.loadedLevelName);
+		Assert.Equal(GameController.GAME_MODE_BOARDING, GameController.gameMode);
+		Assert.Equal(new Vector3(0, 0.2f, 0), GameObject.Find("Board").transform.position);
+		Assert.Equal("Board", Camera.main.GetComponent<GameCamera>().playerTransform.name);
 		Click("PLAY >");
 	}
 
@@ -56,6 +60,7 @@ public class BoardTests : MiniGameTest
 		Assert.Equal("2", Game.GetComponent<BadgeManager>().ReturnBadgesString().Split(',')[31]);
 		Assert.Equal(1, OverController.boardingUnlocked);
 		Assert.True(Shows("WELL DONE!"));
+		NoScriptErrors();
 		Click("RETRY");
 		Frames(3);
 		Assert.Equal("MainMenu", Application.loadedLevelName);

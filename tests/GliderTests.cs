@@ -13,6 +13,7 @@ public class GliderTests : MiniGameTest
 		Box("Terrain", new Vector3(0, -0.5f, 0), new Vector3(2000, 1, 2000));
 		GameObject glider = Box("Glider", Vector3.zero, new Vector3(2, 0.5f, 1), false, typeof(Rigidbody), typeof(AudioSource), typeof(LineRenderer), typeof(Animation), typeof(HangGlider));
 		glider.rigidbody.isKinematic = true;
+		glider.tag = "Player";
 		HangGlider script = glider.GetComponent<HangGlider>();
 		script.maxWindStrength = 0;
 		script.speedBarPrefab = UnityHost.Prefab(() => new GameObject("Bar", typeof(MeshRenderer), typeof(Bar)) { tag = "Button" });
@@ -67,6 +68,8 @@ public class GliderTests : MiniGameTest
 		Assert.Equal(PlayerPrefs.GetFloat("gliderTime") + accuracy * 2, time, 3);
 		Assert.InRange(time, 15, 35);
 		Assert.Equal("1", Game.GetComponent<BadgeManager>().ReturnBadgesString().Split(',')[8]);
+
+		NoScriptErrors();
 	}
 
 	[Fact]

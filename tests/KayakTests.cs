@@ -12,6 +12,7 @@ public class KayakTests : MiniGameTest
 		Box("WaterSource", Vector3.zero, new Vector3(40, 0, 400), true);
 		GameObject kayak = Box("Kayak", new Vector3(0, 0, 0), new Vector3(1, 0.5f, 3), false, typeof(Rigidbody), typeof(AudioSource), typeof(Kayak));
 		kayak.rigidbody.mass = 4;
+		kayak.tag = "Player";
 		Kayak script = kayak.GetComponent<Kayak>();
 		script.bouyancyPoints = new[] { new Vector3(-0.4f, -0.2f, 1.2f), new Vector3(0.4f, -0.2f, 1.2f), new Vector3(-0.4f, -0.2f, -1.2f), new Vector3(0.4f, -0.2f, -1.2f) }
 			.Select((p, i) => Child(kayak, "Float" + i, p).transform).ToArray();
@@ -70,6 +71,7 @@ public class KayakTests : MiniGameTest
 		Assert.Equal(time, PlayerPrefs.GetFloat("lastTime"));
 		Assert.Equal(1, OverController.globalFlagsArray[2]);
 		Assert.Equal("1", Game.GetComponent<BadgeManager>().ReturnBadgesString().Split(',')[16]);
+		NoScriptErrors();
 		Click("RETRY");
 		Frames(3);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
