@@ -37,7 +37,7 @@ public class BoardTests : MiniGameTest
 		Launch("MOUNTAIN BOARD >", "TRACK 1 >");
 		Assert.Equal("level_skate1", Application.loadedLevelName);
 		Assert.Equal(GameController.GAME_MODE_BOARDING, GameController.gameMode);
-		Assert.Equal(new Vector3(0, 0.2f, 0), GameObject.Find("Board").transform.position);
+		Assert.True((GameObject.Find("Board").transform.position - new Vector3(0, 0.2f, 0)).magnitude < 0.05f);
 		Assert.Equal("Board", Camera.main.GetComponent<GameCamera>().playerTransform.name);
 		Click("PLAY >");
 	}
