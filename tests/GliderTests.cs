@@ -5,6 +5,7 @@ using Xunit;
 public class GliderTests : MiniGameTest
 {
 	int thermals;
+	float wind;
 	Vector3 padAt = new Vector3(0, 500, 209);
 
 	public GliderTests() => UnityHost.SetLevelContent("level_glider1", () =>
@@ -15,7 +16,7 @@ public class GliderTests : MiniGameTest
 		glider.rigidbody.isKinematic = true;
 		glider.tag = "Player";
 		HangGlider script = glider.GetComponent<HangGlider>();
-		script.maxWindStrength = 0;
+		script.maxWindStrength = wind;
 		script.speedBarPrefab = UnityHost.Prefab(() => new GameObject("Bar", typeof(MeshRenderer), typeof(Bar)) { tag = "Button" });
 		script.directionArrow = new GameObject("Arrow");
 		script.timeText = Text("FlightTime");
@@ -86,11 +87,14 @@ public class GliderTests : MiniGameTest
 	}
 
 	[Fact]
-	public void SteeringTurnsTheGliderAndAThermalLiftsIt()
+	public void WindDriftsTheGliderAThermalLiftsItAndSteeringTurnsIt()
 	{
 		thermals = 1;
+		wind = 3;
 		Fly();
 		Seconds(4);
+		Vector3 windVector = Glider.GetComponent<HangGlider>().windVector;
+		Assert.True(Glider.position.x * windVector.x > 0.1f * windVector.x * windVector.x, "drift " + Glider.position.x + " in wind " + windVector);
 		float lift = Glider.position.y - (20 - 4);
 		Assert.True(lift > 0.5f, "thermal lift " + lift);
 		float heading = Glider.eulerAngles.y;
