@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class GUIStyle
 	{
 		public string name = string.Empty;
-		public GUIStyle() { }
 		public GUIStyle(string name) { this.name = name; }
 		public static implicit operator GUIStyle(string name) => new GUIStyle(name);
 	}
@@ -21,17 +20,13 @@ namespace UnityEngine
 	{
 		public string text = string.Empty, tooltip = string.Empty;
 		public Texture image;
-		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
 		public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip; }
 	}
 
-	public enum EventType { MouseDown, MouseUp, Repaint, Layout }
-
 	public class Event
 	{
 		public Vector2 mousePosition;
-		public EventType type = EventType.Repaint;
 		public static Event current { get; internal set; } = new Event();
 	}
 
@@ -62,7 +57,6 @@ namespace UnityEngine
 	{
 		public static GUISkin skin { get; set; }
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
-		public static Color color { get; set; } = Color.white;
 		public delegate void WindowFunction(int id);
 
 		internal static List<GUIControl> drawn = new List<GUIControl>(), building = new List<GUIControl>();
@@ -80,7 +74,7 @@ namespace UnityEngine
 			clickTaken = false;
 			matrix = Matrix4x4.identity;
 			GUILayout.BeginPass();
-			Event.current = Input.click.HasValue ? new Event { mousePosition = Input.click.Value, type = EventType.MouseDown } : new Event();
+			Event.current = Input.click.HasValue ? new Event { mousePosition = Input.click.Value } : new Event();
 		}
 		internal static void EndPass()
 		{
@@ -108,7 +102,6 @@ namespace UnityEngine
 
 		public static bool Button(Rect r, string text) => Button(r, new GUIContent(text), null);
 		public static bool Button(Rect r, string text, GUIStyle style) => Button(r, new GUIContent(text), style);
-		public static bool Button(Rect r, Texture image) => Button(r, new GUIContent(image, string.Empty), null);
 		public static bool Button(Rect r, Texture image, GUIStyle style) => Button(r, new GUIContent(image, string.Empty), style);
 		public static bool Button(Rect r, GUIContent content, GUIStyle style) => Clicked(Record("Button", r, content.text, content.image, style).rect);
 

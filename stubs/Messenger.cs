@@ -13,7 +13,6 @@ internal static class MessengerTable
 {
 	internal static readonly Dictionary<string, Delegate> events = new Dictionary<string, Delegate>();
 	internal static void Add(string name, Delegate d) => events[name] = Delegate.Combine(events.TryGetValue(name, out Delegate old) ? old : null, d);
-	internal static void Remove(string name, Delegate d) { if (events.TryGetValue(name, out Delegate old)) events[name] = Delegate.Remove(old, d); }
 	internal static IEnumerable<T> Listeners<T>(string name) where T : Delegate =>
 		events.TryGetValue(name, out Delegate d) && d != null
 			? d.GetInvocationList().OfType<T>().Where(l => !(l.Target is UnityEngine.Object o) || o).ToList()
@@ -23,7 +22,6 @@ internal static class MessengerTable
 public static class Messenger
 {
 	public static void AddListener(string eventType, Callback handler) => MessengerTable.Add(eventType, handler);
-	public static void RemoveListener(string eventType, Callback handler) => MessengerTable.Remove(eventType, handler);
 	public static void Broadcast(string eventType) { foreach (Callback c in MessengerTable.Listeners<Callback>(eventType)) c(); }
 	internal static void Reset() => MessengerTable.events.Clear();
 }
@@ -31,13 +29,11 @@ public static class Messenger
 public static class Messenger<T>
 {
 	public static void AddListener(string eventType, Callback<T> handler) => MessengerTable.Add(eventType, handler);
-	public static void RemoveListener(string eventType, Callback<T> handler) => MessengerTable.Remove(eventType, handler);
 	public static void Broadcast(string eventType, T arg1) { foreach (Callback<T> c in MessengerTable.Listeners<Callback<T>>(eventType)) c(arg1); }
 }
 
 public static class Messenger<T, U>
 {
 	public static void AddListener(string eventType, Callback<T, U> handler) => MessengerTable.Add(eventType, handler);
-	public static void RemoveListener(string eventType, Callback<T, U> handler) => MessengerTable.Remove(eventType, handler);
 	public static void Broadcast(string eventType, T arg1, U arg2) { foreach (Callback<T, U> c in MessengerTable.Listeners<Callback<T, U>>(eventType)) c(arg1, arg2); }
 }

@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Collider : Component
 	{
 		internal bool isEnabled = true;
@@ -59,7 +57,6 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
 		public override Bounds bounds
 		{
 			get
@@ -106,8 +103,6 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public float radius = 0.5f;
-		public float suspensionDistance = 0.3f;
-		public float motorTorque, brakeTorque, steerAngle;
 		public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2);
 		// Grounded while a solid collider, not of this wheel's own body, lies within the radius below its centre.
 		public bool isGrounded
@@ -134,26 +129,13 @@ namespace UnityEngine
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 		public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
 
-		public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
-		public void AddForce(Vector3 f, ForceMode mode)
-		{
-			sleeping = false;
-			switch (mode)
-			{
-				case ForceMode.Force: force += f; break;
-				case ForceMode.Acceleration: force += f * mass; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				case ForceMode.VelocityChange: velocity += f; break;
-			}
-		}
+		public void AddForce(Vector3 f) { sleeping = false; force += f; }
 		public void AddForceAtPosition(Vector3 f, Vector3 position)
 		{
 			AddForce(f);
 			torque += Vector3.Cross(position - worldCenterOfMass, f);
 		}
-		public void AddTorque(Vector3 t) { sleeping = false; torque += t; }
 		public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; force = torque = Vector3.zero; }
-		public void WakeUp() => sleeping = false;
 
 		internal void Step(float dt)
 		{
@@ -175,17 +157,11 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider?.transform;
-		public Rigidbody rigidbody => collider?.attachedRigidbody;
 	}
 
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 	}
 
 	public static class Physics
@@ -229,11 +205,8 @@ namespace UnityEngine
 			return hit.collider != null;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(origin, direction, Mathf.Infinity);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) => Cast(new Ray(origin, direction), distance, DefaultRaycastLayers, null, out _);
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(origin, direction, out hit, Mathf.Infinity);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) => Raycast(origin, direction, out hit, distance, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) => Cast(new Ray(origin, direction), distance, layerMask, null, out hit);
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) => Cast(new Ray(origin, direction), distance, DefaultRaycastLayers, null, out hit);
 		public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, Mathf.Infinity);
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) => Raycast(ray, out hit, distance, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) => Cast(ray, distance, layerMask, null, out hit);
@@ -261,9 +234,8 @@ namespace UnityEngine
 					if (touching.Contains((a, b))) continue;
 					if (solid)
 					{
-						Vector3 rel = (ra?.velocity ?? Vector3.zero) - (rb?.velocity ?? Vector3.zero);
-						Notify(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = rel });
-						Notify(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = -rel });
+						Notify(a, "OnCollisionEnter", new Collision { collider = b });
+						Notify(b, "OnCollisionEnter", new Collision { collider = a });
 					}
 					else
 					{

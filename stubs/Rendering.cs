@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public float fieldOfView = 60f, farClipPlane = 1000f;
 		public static Camera main =>
 			Engine.objects.Where(o => o.InScene && o.tag == "MainCamera").Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 		public static Camera mainCamera => main;
@@ -43,7 +43,6 @@ namespace UnityEngine
 		static int Wrap(int v, int n) => ((v % n) + n) % n;
 		public Color GetPixel(int x, int y) => pixels[Wrap(y, height) * width + Wrap(x, width)];
 		public void SetPixel(int x, int y, Color c) => pixels[Wrap(y, height) * width + Wrap(x, width)] = c;
-		public void Apply() { }
 	}
 
 	public class Material : Object
@@ -54,7 +53,6 @@ namespace UnityEngine
 		public Material() { }
 		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; foreach (var c in source.colors) colors[c.Key] = c.Value; }
 		public void SetColor(string property, Color c) { colors[property] = c; if (property == "_Color") color = c; }
-		public Color GetColor(string property) => property == "_Color" ? color : colors.TryGetValue(property, out Color c) ? c : Color.black;
 	}
 
 	public class Mesh : Object
@@ -64,10 +62,8 @@ namespace UnityEngine
 		public Vector2[] uv = new Vector2[0];
 		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
-		public Vector4[] tangents = new Vector4[0];
 		public int subMeshCount = 1;
 		public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = (Vector3[])value.Clone(); }
-		public int vertexCount => verts.Length;
 		public Bounds bounds
 		{
 			get
@@ -79,25 +75,7 @@ namespace UnityEngine
 			}
 		}
 		public int[] GetTriangles(int submesh) => triangles;
-		public void Clear() { verts = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
-		public void RecalculateBounds() { }
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[verts.Length];
-			for (int i = 0; i + 2 < triangles.Length; i += 3)
-			{
-				Vector3 f = Vector3.Cross(verts[triangles[i + 1]] - verts[triangles[i]], verts[triangles[i + 2]] - verts[triangles[i]]);
-				for (int k = 0; k < 3; k++) n[triangles[i + k]] += f;
-			}
-			normals = n.Select(v => v.normalized).ToArray();
-		}
-		internal Mesh Copy() => new Mesh { name = name, verts = verts, normals = normals, uv = uv, triangles = triangles, tangents = tangents, subMeshCount = subMeshCount };
-	}
-
-	public struct Vector4
-	{
-		public float x, y, z, w;
-		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		internal Mesh Copy() => new Mesh { name = name, verts = verts, normals = normals, uv = uv, triangles = triangles, subMeshCount = subMeshCount };
 	}
 
 	public class MeshFilter : Component
@@ -116,7 +94,6 @@ namespace UnityEngine
 	{
 		internal bool isEnabled = true;
 		public bool enabled { get => isEnabled; set => isEnabled = value; }
-		public bool castShadows, receiveShadows;
 		Material[] shared = { new Material() };
 		bool instanced;
 		public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = (Material[])value.Clone(); instanced = false; } }
@@ -142,33 +119,26 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		internal Vector3[] positions = new Vector3[2];
-		public void SetVertexCount(int count) => Array.Resize(ref positions, count);
 		public void SetPosition(int index, Vector3 position) { if (index >= positions.Length) Array.Resize(ref positions, index + 1); positions[index] = position; }
-		public void SetWidth(float start, float end) { }
 	}
 
 	public class ParticleEmitter : Component
 	{
 		internal bool isEnabled = true;
 		public bool enabled { get => isEnabled; set => isEnabled = value; }
-		public bool emit = true;
 		public float minEmission, maxEmission, minSize, maxSize;
 		public int particleCount { get; internal set; }
 		public void Emit() => particleCount++;
-		public void Emit(int count) => particleCount += count;
-		public void ClearParticles() => particleCount = 0;
 	}
 
 	public class Light : Behaviour
 	{
-		public Color color = Color.white;
-		public float intensity = 1f, range = 10f;
 	}
 
 	public class Projector : Behaviour
 	{
 		public Material material = new Material();
-		public float aspectRatio = 1f, fieldOfView = 60f, orthographicSize = 10f;
+		public float aspectRatio = 1f;
 	}
 
 	public class GUIText : Behaviour
@@ -179,21 +149,13 @@ namespace UnityEngine
 
 	public class GUITexture : Behaviour
 	{
-		public Texture texture;
-		public Color color = Color.white;
 	}
-
-	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour
 	{
 		public float volume = 1f, pitch = 1f;
-		public bool loop;
-		public AudioClip clip;
 		public bool isPlaying => false;
 		public void Play() { }
-		public void Stop() { }
-		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class TerrainData : Object
@@ -201,8 +163,6 @@ namespace UnityEngine
 		float[,] heights = new float[33, 33];
 		public int heightmapWidth => heights.GetLength(0);
 		public int heightmapHeight => heights.GetLength(1);
-		public int heightmapResolution { get => heightmapWidth; set => heights = new float[value, value]; }
-		public Vector3 size = new Vector3(100, 30, 100);
 		public float[,] GetHeights(int x, int y, int w, int h)
 		{
 			var r = new float[w, h];
@@ -227,16 +187,12 @@ namespace UnityEngine
 		public string name;
 		public float speed = 1f, time, length = 1f;
 		public bool enabled;
-		public WrapMode wrapMode = WrapMode.Once;
 		public float normalizedTime { get => time / length; set => time = value * length; }
 	}
-
-	public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
 
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		public bool playAutomatically = true;
 		public AnimationState this[string name]
 		{
 			get
@@ -245,7 +201,6 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public bool isPlaying => states.Values.Any(s => s.enabled);
 		public bool IsPlaying(string name) => states.TryGetValue(name, out AnimationState s) && s.enabled;
 		public bool Play(string name) { CrossFade(name); return true; }
 		public void CrossFade(string name)
@@ -253,14 +208,12 @@ namespace UnityEngine
 			foreach (AnimationState other in states.Values) if (other.name != name && other.enabled) { other.enabled = false; other.time = 0; }
 			this[name].enabled = true;
 		}
-		public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0; } }
 		internal void Advance(float dt)
 		{
 			if (!enabled) return;
 			foreach (AnimationState s in states.Values.Where(s => s.enabled).ToList())
 			{
 				s.time += dt * s.speed;
-				if (s.wrapMode == WrapMode.Loop) { s.time = ((s.time % s.length) + s.length) % s.length; continue; }
 				if (s.time >= s.length || s.time < 0) { s.enabled = false; s.time = 0; }
 			}
 		}

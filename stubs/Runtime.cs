@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "Loader";
-		public static int levelCount => Engine.levels.Length;
 		public static void LoadLevel(string name)
 		{
 			int index = Engine.LevelIndex(name);
@@ -52,11 +51,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public static class Input
@@ -138,7 +135,6 @@ namespace UnityEngine
 		public static string GetString(string key) => Prefs.TryGetValue(key, out object v) && v is string s ? s : string.Empty;
 		public static int GetInt(string key) => Prefs.TryGetValue(key, out object v) && v is int i ? i : 0;
 		public static float GetFloat(string key) => Prefs.TryGetValue(key, out object v) && v is float f ? f : 0f;
-		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteAll() => Prefs.Clear();
 		public static void Save()
 		{
@@ -152,7 +148,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Write(message?.ToString() ?? "Null");
-		public static void LogWarning(object message) => Write("Warning: " + message);
 		public static void LogError(object message) => Write("Error: " + message);
 		static void Write(string line)
 		{
@@ -162,14 +157,12 @@ namespace UnityEngine
 		}
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		public static Object Load(string path) => assets.TryGetValue(path, out Object o) ? o : null;
-		public static Object Load(string path, Type type) => Load(path) is Object o && type.IsInstanceOfType(o) ? o : null;
 		public static Object[] LoadAll(string path) =>
 			assets.Where(a => a.Key == path || a.Key.StartsWith(path + "/")).OrderBy(a => a.Key, StringComparer.Ordinal).Select(a => a.Value).ToArray();
 	}

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public static void SetLevels(IEnumerable<string> names) => Engine.levels = names.ToArray();
 		public static void LoadLevelList(string path) => SetLevels(File.ReadAllLines(path).Select(l => l.Trim()).Where(l => l.Length > 0));
-		public static string[] Levels => Engine.levels;
 
 		// Clears the world, the input, the GUI, the resources and level content, for the next run or test.
 		public static void Reset() { Engine.Reset(); Physics.Reset(); }
@@ -41,8 +40,6 @@ namespace UnityEngine
 
 		public static void SetAxis(string name, float value) => Input.axes[name] = value;
 		public static void SetKey(string name, bool down) { if (down) Input.keys.Add(name); else Input.keys.Remove(name); }
-		public static void SetAcceleration(Vector3 a) => Input.acceleration = a;
-		public static void SetDeviceOrientation(DeviceOrientation o) => Input.deviceOrientation = o;
 		public static void SetTouches(params Touch[] touches) => Input.touchList = touches;
 
 		// Builds a GameObject as a prefab asset: in no scene, never updated, found by no Find, kept across loads.
@@ -61,6 +58,5 @@ namespace UnityEngine
 			Engine.objects.Where(o => o.InScene).SelectMany(o => o.components.OfType<GUIText>()).Where(t => t.enabled).ToList();
 		public static IReadOnlyList<string> Log => Engine.log;
 		public static IReadOnlyList<Exception> Errors => Engine.errors;
-		public static IEnumerable<GameObject> SceneObjects => Engine.objects.Where(o => o.InScene).ToList();
 	}
 }

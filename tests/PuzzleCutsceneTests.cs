@@ -113,7 +113,7 @@ public class PuzzleCutsceneTests : IslandTest
 		Application.LoadLevel("Level0");
 		Frames(3);
 		Assert.Null(GameObject.Find("Intro"));
-		Assert.Single(ItemManager.InventoryPanel.Where(g => g && g.name.StartsWith("Map")));
+		Assert.Single(ItemManager.InventoryPanel, g => g && g.name.StartsWith("Map"));
 		Assert.Equal("1", Game.GetComponent<BadgeManager>().ReturnBadgesString().Split(',')[9]);
 	}
 

@@ -142,7 +142,7 @@ public class UseableTests : IslandTest
 		Assert.True(GameObject.Find("Firewood").GetComponent<Useable>().activated);
 		Assert.Null(GameObject.Find("Stump"));
 		Assert.Null(GameObject.Find("Shed"));
-		Assert.Single(ItemManager.InventoryPanel.Where(g => g && g.name == "Torch"));
+		Assert.Single(ItemManager.InventoryPanel, g => g && g.name == "Torch");
 		Assert.Equal("1", Game.GetComponent<BadgeManager>().ReturnBadgesString().Split(',')[3]);
 	}
 }
