@@ -32,9 +32,8 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
-		public static float time { get; internal set; }
 		public static int frameCount { get; internal set; }
-		internal static void Reset() { deltaTime = smoothDeltaTime = time = 0; frameCount = 0; timeScale = 1; }
+		internal static void Reset() { deltaTime = smoothDeltaTime = 0; frameCount = 0; timeScale = 1; }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
