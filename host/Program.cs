@@ -7,10 +7,8 @@ using UnityEngine;
 
 public static class Program
 {
-	public static void Main(string[] args)
+	public static void Main()
 	{
-		bool verbose = args.Contains("--log");
-		if (!verbose) Console.SetError(System.IO.TextWriter.Null);
 		Boot.Start();
 		UnityHost.Run(0.2f);
 		Print();
