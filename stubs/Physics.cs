@@ -170,8 +170,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		internal static IEnumerable<Collider> Colliders() =>
-			Engine.objects.Where(o => o.InScene).SelectMany(o => o.components.OfType<Collider>()).Where(c => c.Usable).ToList();
+		internal static List<Collider> Colliders() => Engine.InScene<Collider>().Where(c => c.Usable).ToList();
 
 		internal static bool RayBox(Ray ray, Bounds b, out float distance, out Vector3 normal)
 		{
@@ -213,8 +212,8 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			foreach (Rigidbody body in Engine.objects.Where(o => o.InScene).SelectMany(o => o.components.OfType<Rigidbody>()).ToList()) body.Step(dt);
-			List<Collider> all = Colliders().ToList();
+			foreach (Rigidbody body in Engine.InScene<Rigidbody>()) body.Step(dt);
+			List<Collider> all = Colliders();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)

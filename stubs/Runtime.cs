@@ -66,7 +66,7 @@ namespace UnityEngine
 		public static Touch GetTouch(int i) => touchList[i];
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static readonly HashSet<string> keys = new HashSet<string>(), keysBefore = new HashSet<string>();
-		internal static bool clickPending, mouseDown, mouseHeld, mouseUp;
+		internal static bool mouseDown, mouseHeld, mouseUp;
 		internal static Vector2? click;
 
 		public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0f;
@@ -79,16 +79,15 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			mouseUp = mouseHeld && !clickPending;
+			mouseUp = mouseHeld && !click.HasValue;
 			mouseHeld = false;
-			mouseDown = clickPending;
-			if (clickPending) mousePosition = new Vector3(click.Value.x, Screen.height - click.Value.y, 0);
+			mouseDown = click.HasValue;
+			if (click.HasValue) mousePosition = new Vector3(click.Value.x, Screen.height - click.Value.y, 0);
 		}
 		internal static void EndFrame()
 		{
 			if (mouseDown) mouseHeld = true;
 			mouseDown = false;
-			clickPending = false;
 			click = null;
 			keysBefore.Clear();
 			keysBefore.UnionWith(keys);
@@ -96,7 +95,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			axes.Clear(); keys.Clear(); keysBefore.Clear();
-			clickPending = mouseDown = mouseHeld = mouseUp = false;
+			mouseDown = mouseHeld = mouseUp = false;
 			click = null;
 			touchList = new Touch[0];
 			mousePosition = acceleration = Vector3.zero;

@@ -23,7 +23,7 @@ namespace UnityEngine
 		}
 
 		// A click (or tap) at a GUI point (y down from the top), offered to the next OnGUI pass and Input.
-		public static void Click(float x, float y) { Input.click = new Vector2(x, y); Input.clickPending = true; }
+		public static void Click(float x, float y) => Input.click = new Vector2(x, y);
 		// Text typed into the focused TextField on the next pass.
 		public static void Type(string text) => GUI.typed = text;
 		// A click where the main camera sees the object; false when it is not in view.
@@ -55,7 +55,7 @@ namespace UnityEngine
 
 		public static IReadOnlyList<GUIControl> Controls => GUI.drawn;
 		public static IEnumerable<GUIText> GUITextsShown =>
-			Engine.objects.Where(o => o.InScene).SelectMany(o => o.components.OfType<GUIText>()).Where(t => t.enabled).ToList();
+			Engine.InScene<GUIText>().Where(t => t.enabled).ToList();
 		public static IReadOnlyList<string> Log => Engine.log;
 		public static IReadOnlyList<Exception> Errors => Engine.errors;
 	}
