@@ -32,6 +32,8 @@ namespace UnityEngine
 
 	public static class GUIUtility
 	{
+		// The control that holds the mouse from the press until the release is handled; 0 when none does.
+		public static int hotControl;
 		public static void RotateAroundPivot(float angle, Vector2 pivot)
 		{
 			Matrix4x4 toPivot = Matrix4x4.TRS(new Vector3(pivot.x, pivot.y, 0), Quaternion.identity, Vector3.one);
@@ -79,10 +81,11 @@ namespace UnityEngine
 		internal static void EndPass()
 		{
 			drawn = building;
+			if (Input.mouseUp) GUIUtility.hotControl = 0;
 			if (Input.click.HasValue && !clickTaken && !drawn.Any(c => c.kind == "TextField" && c.rect.Contains(Input.click.Value))) focusedField = null;
 			typed = null;
 		}
-		internal static void Reset() { drawn = new List<GUIControl>(); building = new List<GUIControl>(); focusedField = null; typed = null; groups.Clear(); }
+		internal static void Reset() { GUIUtility.hotControl = 0; drawn = new List<GUIControl>(); building = new List<GUIControl>(); focusedField = null; typed = null; groups.Clear(); }
 
 		internal static Rect ToScreen(Rect r) { Vector2 o = Offset; return new Rect(r.x + o.x, r.y + o.y, r.width, r.height); }
 		static GUIControl Record(string kind, Rect r, string text, Texture image, GUIStyle style)
@@ -97,6 +100,7 @@ namespace UnityEngine
 			Vector2 p = Input.click.Value;
 			if (!screenRect.Contains(p) || !Clip.Contains(p)) return false;
 			clickTaken = true;
+			GUIUtility.hotControl = building.Count;
 			return true;
 		}
 

@@ -13,7 +13,6 @@ public class BoardTests : MiniGameTest
 		GameObject wheels = Child(board, "WheelColliders", Vector3.zero, typeof(AudioSource));
 		foreach (string wheel in new[] { "BackleftWheelCollider", "BackRightWheelCollider", "FrontRightWheelCollider", "FrontLeftWheelCollider" })
 			Child(wheels, wheel, new Vector3(0, -0.1f, 0), typeof(WheelCollider)).GetComponent<WheelCollider>().radius = 0.2f;
-		board.tag = "Player";
 		Board script = board.GetComponent<Board>();
 		script.deck = new GameObject("Deck");
 		script.playerBoyPrefab = script.playerGirlPrefab = UnityHost.Prefab(() => Box("Boarder", Vector3.zero, new Vector3(0.5f, 1.6f, 0.5f), false, typeof(Animation)));

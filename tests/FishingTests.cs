@@ -4,14 +4,14 @@ using Xunit;
 
 public class FishingTests : MiniGameTest
 {
-	float fishSize = 0.1f;
+	float fishSize = 0.1f, spawnHeading;
 
 	public FishingTests() => UnityHost.SetLevelContent("level_fishing1", () =>
 	{
-		new GameObject("Start");
+		new GameObject("Start").transform.eulerAngles = new Vector3(0, spawnHeading, 0);
 		new GameObject("Water");
 		new GameObject("FishingCam").transform.position = new Vector3(0, 5, -8);
-		var fisherman = new GameObject("Fisherman", typeof(Fisherman)) { tag = "Player" };
+		var fisherman = new GameObject("Fisherman", typeof(Fisherman));
 		GameObject attach = Child(fisherman, "attach", new Vector3(0, 2, 1), typeof(LineRenderer));
 		attach.transform.localEulerAngles = new Vector3(-45, 0, 0);
 		var floater = new GameObject("Float", typeof(Rigidbody), typeof(Float));
@@ -94,10 +94,11 @@ public class FishingTests : MiniGameTest
 	[Fact]
 	public void TheFishermanTurnsOnlyWithinTheFishingAngle()
 	{
+		spawnHeading = 40;
 		Start();
 		ClickAt(480, 320);
 		Axis("Horizontal", 1, 5);
 		Frames(1);
-		Assert.Equal(75, GameObject.Find("Fisherman").transform.eulerAngles.y, 1);
+		Assert.Equal(40 + 75, GameObject.Find("Fisherman").transform.eulerAngles.y, 1);
 	}
 }

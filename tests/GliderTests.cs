@@ -6,15 +6,15 @@ public class GliderTests : MiniGameTest
 {
 	int thermals;
 	float wind;
-	Vector3 padAt = new Vector3(0, 500, 209);
+	// the course lies clear of the origin, where the hidden player stands
+	Vector3 padAt = new Vector3(10, 500, 209);
 
 	public GliderTests() => UnityHost.SetLevelContent("level_glider1", () =>
 	{
-		new GameObject("Start").transform.position = new Vector3(0, 50, 0);
+		new GameObject("Start").transform.position = new Vector3(10, 50, 0);
 		Box("Terrain", new Vector3(0, -0.5f, 0), new Vector3(2000, 1, 2000));
 		GameObject glider = Box("Glider", Vector3.zero, new Vector3(2, 0.5f, 1), false, typeof(Rigidbody), typeof(AudioSource), typeof(LineRenderer), typeof(Animation), typeof(HangGlider));
 		glider.rigidbody.isKinematic = true;
-		glider.tag = "Player";
 		HangGlider script = glider.GetComponent<HangGlider>();
 		script.maxWindStrength = wind;
 		script.speedBarPrefab = UnityHost.Prefab(() => new GameObject("Bar", typeof(MeshRenderer), typeof(Bar)) { tag = "Button" });
@@ -29,7 +29,7 @@ public class GliderTests : MiniGameTest
 		new GameObject("End").transform.position = padAt;
 		var manager = new GameObject("ThermalManager", typeof(ThermalManager)).GetComponent<ThermalManager>();
 		manager.noofThermals = thermals;
-		manager.thermalBounds = Box("ThermalBounds", new Vector3(0, 0, 30), new Vector3(0.01f, 0.01f, 0.01f), true);
+		manager.thermalBounds = Box("ThermalBounds", new Vector3(10, 0, 30), new Vector3(0.01f, 0.01f, 0.01f), true);
 		manager.thermalPrefab = UnityHost.Prefab(() => new GameObject("Thermal", typeof(Thermal)));
 		manager.thermalPrefab.transform.localScale = Vector3.one * 10;
 		manager.landingPadPrefab = UnityHost.Prefab(() => Box("LandingPad", Vector3.zero, new Vector3(40, 1, 40), false, typeof(LandingPad)));
@@ -57,12 +57,7 @@ public class GliderTests : MiniGameTest
 		Bar[] bars = Object.FindObjectsOfType(typeof(Bar)).Cast<Bar>().ToArray();
 		Assert.Contains(bars, b => System.Math.Abs(b.fill - 0.4f) < 0.01f);
 		Assert.Contains(bars, b => b.fill > 0.15f && b.fill < 0.25f);
-		Seconds(13.5f);
-		Tap(GameObject.Find("Break"));
-		Seconds(0.3f);
-		Assert.Equal(HangGlider.MovementState.FeetDown, Glider.GetComponent<HangGlider>().movementState);
-		Seconds(6);
-		Assert.True(Shows("WELL DONE!"));
+		BrakeOntoThePad();
 		float time = PlayerPrefs.GetFloat("gliderTime1");
 		Assert.Equal(time, PlayerPrefs.GetFloat("lastTime"));
 		float accuracy = PlayerPrefs.GetFloat("gliderAccuracy");
@@ -71,6 +66,16 @@ public class GliderTests : MiniGameTest
 		Assert.Equal("1", Game.GetComponent<BadgeManager>().ReturnBadgesString().Split(',')[8]);
 
 		NoScriptErrors();
+	}
+
+	void BrakeOntoThePad()
+	{
+		Seconds(13.5f);
+		Tap(GameObject.Find("Break"));
+		Seconds(0.3f);
+		Assert.Equal(HangGlider.MovementState.FeetDown, Glider.GetComponent<HangGlider>().movementState);
+		Seconds(6);
+		Assert.True(Shows("WELL DONE!"));
 	}
 
 	[Fact]
@@ -84,6 +89,14 @@ public class GliderTests : MiniGameTest
 		Click("RETRY");
 		Frames(3);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Seconds(2);
+		NoScriptErrors();
+		Assert.Null(GameObject.FindWithTag("Player"));
+
+		padAt = new Vector3(10, 500, 209);
+		Fly();
+		Seconds(1);
+		BrakeOntoThePad();
 	}
 
 	[Fact]
@@ -94,7 +107,7 @@ public class GliderTests : MiniGameTest
 		Fly();
 		Seconds(4);
 		Vector3 windVector = Glider.GetComponent<HangGlider>().windVector;
-		Assert.True(Glider.position.x * windVector.x > 0.1f * windVector.x * windVector.x, "drift " + Glider.position.x + " in wind " + windVector);
+		Assert.True((Glider.position.x - 10) * windVector.x > 0.1f * windVector.x * windVector.x, "drift " + Glider.position.x + " in wind " + windVector);
 		float lift = Glider.position.y - (20 - 4);
 		Assert.True(lift > 0.5f, "thermal lift " + lift);
 		float heading = Glider.eulerAngles.y;

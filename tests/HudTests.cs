@@ -48,12 +48,15 @@ public class HudTests : IslandTest
 	public void TheQuitDialogResumes()
 	{
 		StartIsland(null);
+		Vector3 stood = Player.transform.position;
 		Tap(GameObject.Find("Quit"));
 		Assert.True(Shows("Are You Sure?"));
 		Assert.True(global::Player.pausePlayerMovement);
 		Click("< RESUME");
 		Assert.False(Shows("Are You Sure?"));
 		Assert.False(global::Player.pausePlayerMovement);
+		Seconds(1);
+		Assert.Equal(stood, Player.transform.position);
 		Assert.Equal("Level0", Application.loadedLevelName);
 	}
 
@@ -72,8 +75,9 @@ public class HudTests : IslandTest
 		ClickAt(45, 545);
 		Frames(2);
 		Assert.Equal("Level0", Application.loadedLevelName);
-		Assert.Equal(4, Player.transform.position.x, 3);
-		Assert.Equal(-2, Player.transform.position.z, 3);
+		Assert.Equal(new Vector3(4, 1, -2), Player.transform.position);
+		Seconds(1);
+		Assert.Equal(new Vector3(4, 1, -2), Player.transform.position);
 	}
 
 	[Fact]

@@ -57,13 +57,22 @@ public class ItemTests : IslandTest
 		compass.GetComponent<Item>().useTime = 1;
 		Give(compass);
 		OpenInventory();
+		GUIControl icon = UnityHost.Controls.First(k => k.image == "CompassIcon");
+		Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(icon.rect.x + icon.rect.width / 2, Screen.height - icon.rect.y - icon.rect.height / 2, 0)), out RaycastHit behind);
+		MakeItem("Stone", 3, at: behind.point);
+		Vector3 stood = Player.transform.position;
 		ClickIcon("CompassIcon");
 		Click("< Resume Game");
+		Seconds(1);
+		Assert.Null(Held("Stone"));
+		Assert.Equal(stood, Player.transform.position);
+		Assert.Equal("Compass", ItemManager.equipedItem.itemName);
 		Tap(GameObject.Find("ItemButton"));
 		Assert.True(myGUI.compassActive);
 		Assert.True(ItemManager.equipedItem.inUse);
 		Seconds(1.2f);
 		Assert.False(ItemManager.equipedItem.inUse);
+		Assert.False(myGUI.compassActive);
 	}
 
 	[Fact]

@@ -12,11 +12,11 @@ public class KayakTests : MiniGameTest
 		Box("WaterSource", Vector3.zero, new Vector3(40, 0, 400), true);
 		GameObject kayak = Box("Kayak", new Vector3(0, 0, 0), new Vector3(1, 0.5f, 3), false, typeof(Rigidbody), typeof(AudioSource), typeof(Kayak));
 		kayak.rigidbody.mass = 4;
-		kayak.tag = "Player";
 		Kayak script = kayak.GetComponent<Kayak>();
 		script.bouyancyPoints = new[] { new Vector3(-0.4f, -0.2f, 1.2f), new Vector3(0.4f, -0.2f, 1.2f), new Vector3(-0.4f, -0.2f, -1.2f), new Vector3(0.4f, -0.2f, -1.2f) }
 			.Select((p, i) => Child(kayak, "Float" + i, p).transform).ToArray();
-		script.playerGirlPrefab = script.playerBoyPrefab = UnityHost.Prefab(() => new GameObject("Paddler", typeof(Animation)));
+		script.playerGirlPrefab = UnityHost.Prefab(() => new GameObject("PaddlerGirl", typeof(Animation)));
+		script.playerBoyPrefab = UnityHost.Prefab(() => new GameObject("PaddlerBoy", typeof(Animation)));
 		script.splashEffect = UnityHost.Prefab(() => new GameObject("Splash", typeof(ParticleEmitter))).GetComponent<ParticleEmitter>();
 		script.trailparticle = new GameObject("Trail", typeof(ParticleEmitter)).GetComponent<ParticleEmitter>();
 		script.leftSplash = Child(kayak, "LeftSplash", new Vector3(-1, 0, 0));
@@ -60,7 +60,15 @@ public class KayakTests : MiniGameTest
 	[Fact]
 	public void TheKayakFloatsDownTheRiverThroughGatesAndSavesItsTime()
 	{
+		// a boy's profile, as the save of a fresh game leaves it
+		PlayerPrefs.SetString("playerName1", "Kim");
+		PlayerPrefs.SetInt("playerGender1", 1);
+		PlayerPrefs.SetString("storedQuests1", new string(',', 99));
+		menu.menuMode = 6;
+		Frames(1);
+		Click("Kim >");
 		Play();
+		Assert.NotNull(GameObject.Find("PaddlerBoy(Clone)"));
 		Seconds(2);
 		Assert.InRange(Kayak.position.y, -1, 1);
 		Seconds(8);

@@ -55,8 +55,6 @@ public abstract class MiniGameTest : GameTest
 		Frames(4);
 	}
 
-	protected static void NoScriptErrors() => Assert.True(UnityHost.Errors.Count == 0, string.Join("\n", UnityHost.Errors.Take(2)));
-
 	protected static void Hold(string key, float seconds) { UnityHost.SetKey(key, true); Seconds(seconds); UnityHost.SetKey(key, false); Frames(1); }
 	protected static void Axis(string axis, float value, float seconds) { UnityHost.SetAxis(axis, value); Seconds(seconds); UnityHost.SetAxis(axis, 0); }
 }

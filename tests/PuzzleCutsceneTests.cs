@@ -55,11 +55,14 @@ public class PuzzleCutsceneTests : IslandTest
 		Lock();
 		Tap(GameObject.Find("Lock"));
 		PuzzleTap(Pieces[0]);
+		Vector3 stood = Player.transform.position;
 		PuzzleTap(GameObject.Find("PuzzleClose(Clone)"));
 		Frames(1);
 		Assert.False(PuzzleManager.puzzleActive);
 		Assert.False(global::Player.pausePlayerMovement);
 		Assert.False(GameObject.Find("Lock").GetComponent<Puzzle>().solved);
+		Seconds(1);
+		Assert.Equal(stood, Player.transform.position);
 	}
 
 	GameObject map;
@@ -82,10 +85,12 @@ public class PuzzleCutsceneTests : IslandTest
 			cutscene.endSpawnObjects = new[] { UnityHost.Prefab(() => new GameObject("Bridge")) };
 			cutscene.spawnOffsets = new[] { Vector3.up };
 			cutscene.endDestroyObjects = new[] { new GameObject("Rocks") };
-			var trigger = new GameObject("IntroTrigger", typeof(BoxCollider), typeof(CutsceneTrigger));
+			// linked before it wakes, as the scene holds it
+			var trigger = new GameObject("IntroTrigger", typeof(BoxCollider)) { active = false };
 			trigger.transform.position = new Vector3(-3, 0.5f, 0);
 			trigger.GetComponent<BoxCollider>().isTrigger = true;
-			trigger.GetComponent<CutsceneTrigger>().cutsceneToTrigger = cutscene;
+			trigger.AddComponent<CutsceneTrigger>().cutsceneToTrigger = cutscene;
+			trigger.active = true;
 		});
 		Tap(GameObject.Find("IntroTrigger"));
 		Seconds(1);
@@ -113,6 +118,8 @@ public class PuzzleCutsceneTests : IslandTest
 		Application.LoadLevel("Level0");
 		Frames(3);
 		Assert.Null(GameObject.Find("Intro"));
+		Assert.Null(GameObject.Find("IntroTrigger"));
+		Assert.Equal(new Vector3(-3, 1.5f, 0), GameObject.Find("Bridge(Clone)").transform.position);
 		Assert.Single(ItemManager.InventoryPanel, g => g && g.name.StartsWith("Map"));
 		Assert.Equal("1", Game.GetComponent<BadgeManager>().ReturnBadgesString().Split(',')[9]);
 	}
@@ -126,5 +133,7 @@ public class PuzzleCutsceneTests : IslandTest
 		Frames(2);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.True(Shows("SECRET ISLAND ADVENTURE"));
+		Seconds(2);
+		NoScriptErrors();
 	}
 }

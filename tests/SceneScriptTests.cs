@@ -58,13 +58,18 @@ public class SceneScriptTests : IslandTest
 		Assert.Contains("Button Pressed", UnityHost.Log);
 
 		Transform waypoint = GameObject.Find("Waypoint").transform;
-		waypoint.GetComponent<WaypointScript>().Placed();
+		Seconds(0.3f);
+		ClickAt(300, 450);
 		Frames(3);
 		Assert.Equal(1.5f, waypoint.localScale.x, 1);
 		Seconds(0.3f);
 		Assert.Equal(0, waypoint.localScale.x);
 		Seconds(0.6f);
 		Assert.Null(GameObject.Find("Fire"));
+		Seconds(3);
+		Assert.Equal(waypoint.position.x, Player.transform.position.x, 3);
+		Assert.Equal(waypoint.position.z, Player.transform.position.z, 3);
+		Assert.Equal(0, waypoint.position.y, 3);
 
 		Application.LoadLevel("Level1_1");
 		Frames(2);

@@ -21,7 +21,12 @@ public class WorldTests : IslandTest
 	[Fact]
 	public void ADoorLoadsItsLevelWithThePlayerAtItsSpawn()
 	{
-		Scenes.Island("Level1_1", () => new GameObject("CaveSpawn").transform.position = new Vector3(10, 1, 10));
+		Scenes.Island("Level1_1", () =>
+		{
+			var spawn = new GameObject("CaveSpawn");
+			spawn.transform.position = new Vector3(10, 1, 10);
+			spawn.transform.eulerAngles = new Vector3(0, 40, 0);
+		});
 		StartIsland(() =>
 		{
 			DoorScript door = Trigger<DoorScript>("CaveDoor", new Vector3(-3, 1, 0));
@@ -32,6 +37,9 @@ public class WorldTests : IslandTest
 		Frames(3);
 		Assert.Equal("Level1_1", Application.loadedLevelName);
 		Assert.Equal(new Vector3(10, 1, 10), Player.transform.position);
+		myGUI.compassActive = true;
+		Frames(1);
+		Assert.Equal("Player Angle = " + Player.transform.eulerAngles.y, UnityHost.Log.Last(l => l.StartsWith("Player Angle")));
 	}
 
 	[Fact]

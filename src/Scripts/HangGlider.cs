@@ -111,6 +111,8 @@ public class HangGlider : MonoBehaviour {
 	float landingAccuracy = 1000.0f;
 	// Use this for initialization
 	void  Start () {
+		myGUI.calibrationDone = false;
+		myGUI.crashedScreen = false;
 
 		gliderTransform = gameObject.transform;
 

@@ -10,8 +10,10 @@ public class Player : MonoBehaviour {
 	private bool walking;
 	private bool pressed;
 	private bool buttonPressed;
+	private bool pausedLastFrame;
 	
 	void Start () {
+		DontDestroyOnLoad(gameObject);
 		Messenger<bool>.AddListener("button pressed", ButtonPressed);
 	}
 	
@@ -21,15 +23,15 @@ public class Player : MonoBehaviour {
 	}
 	
 	void Update () {
-		//a tap reaches the world when it is let go and no gui button took it
+		//a tap reaches the world when it is let go and no gui control took it; a press while paused (the puzzle's close button) is none
 		if (Input.GetMouseButtonDown(0))
 		{
-			pressed = true;
+			pressed = !pausePlayerMovement && !pausedLastFrame;
 			buttonPressed = false;
 		}
 		else if (Input.GetMouseButtonUp(0))
 		{
-			if (pressed && !buttonPressed)
+			if (pressed && !buttonPressed && GUIUtility.hotControl == 0)
 			{
 				Tap(Input.mousePosition);
 			}
@@ -43,6 +45,16 @@ public class Player : MonoBehaviour {
 			walking = transform.position != destination;
 		}
 		playerPosition = transform.position;
+		pausedLastFrame = pausePlayerMovement;
+	}
+	
+	void OnLevelWasLoaded(int level)
+	{
+		walking = false;
+		if (level == 1 || level == 13)
+		{
+			Destroy(gameObject);
+		}
 	}
 	
 	void Tap(Vector3 screenPos)
@@ -99,6 +111,12 @@ public class Player : MonoBehaviour {
 		{
 			destination = new Vector3(hit.point.x, transform.position.y, hit.point.z);
 			walking = true;
+			WaypointScript waypoint = (WaypointScript)FindObjectOfType(typeof(WaypointScript));
+			if (waypoint)
+			{
+				waypoint.transform.position = hit.point;
+				waypoint.Placed();
+			}
 		}
 	}
 	

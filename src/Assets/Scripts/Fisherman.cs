@@ -67,6 +67,7 @@ public class Fisherman : MonoBehaviour {
 
 		splashButtonInstance = GameObject.Find("FishSplash").GetComponent<Button>();
 		startAngle = transform.eulerAngles.y;
+		rotationCap = startAngle;
 		maxAngle = startAngle + fishManager.fishingAngle * 0.5f;
 		minAngle = startAngle - fishManager.fishingAngle * 0.5f;
 	}

@@ -5,7 +5,7 @@ public class CutsceneTrigger : MonoBehaviour
 	public Cutscene cutsceneToTrigger;
 	
 	// Use this for initialization
-	void Start () 
+	void Awake () 
 	{
 		if(cutsceneToTrigger)
 		{

@@ -18,7 +18,7 @@ public class Compass : Item {
 	}
 	
 	
-	public void Deactivate() {
+	public override void Deactivate() {
 		base.Deactivate();
 		myGUI.compassActive = false;
 	}

@@ -90,7 +90,7 @@ public class Item : MonoBehaviour {
 	}
 
 
-	public void Deactivate() {
+	public virtual void Deactivate() {
 		Debug.Log("Item deactivated : " + name);
 		inUse = false;	
 			

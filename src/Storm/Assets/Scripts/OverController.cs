@@ -364,6 +364,7 @@ public class OverController : MonoBehaviour
 		loadedPlayerName = playerName;
 		
 		playerIsMale = PlayerPrefs.GetInt("playerGender" + saveSlot);
+		playerMeshName = playerIsMale == 1 ? "Scout_M" : "Scout_F";
 		
 		playerColour[0] = PlayerPrefs.GetFloat("playerColourR" + saveSlot);
 		playerColour[1] = PlayerPrefs.GetFloat("playerColourG" + saveSlot);
@@ -750,6 +751,10 @@ public class OverController : MonoBehaviour
 		
 		for(int i=0; i<totalNoofBadges; i++)
 			collectedBadgesArray[i] = 0;
+		
+		QuestManager.questName = string.Empty;
+		QuestManager.questDescription = string.Empty;
+		QuestManager.completionCount = 0;
 		
 		savedPos = Vector3.zero;
 		ClearSaveSlot(currentSaveSlot);
