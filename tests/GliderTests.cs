@@ -7,11 +7,13 @@ public class GliderTests : MiniGameTest
 	int thermals;
 	float wind;
 	// the course lies clear of the origin, where the hidden player stands
-	Vector3 padAt = new Vector3(10, 500, 209);
+	const float courseX = 10;
+	static readonly Vector3 padOnCourse = new Vector3(courseX, 500, 209);
+	Vector3 padAt = padOnCourse;
 
 	public GliderTests() => UnityHost.SetLevelContent("level_glider1", () =>
 	{
-		new GameObject("Start").transform.position = new Vector3(10, 50, 0);
+		new GameObject("Start").transform.position = new Vector3(courseX, 50, 0);
 		Box("Terrain", new Vector3(0, -0.5f, 0), new Vector3(2000, 1, 2000));
 		GameObject glider = Box("Glider", Vector3.zero, new Vector3(2, 0.5f, 1), false, typeof(Rigidbody), typeof(AudioSource), typeof(LineRenderer), typeof(Animation), typeof(HangGlider));
 		glider.rigidbody.isKinematic = true;
@@ -29,7 +31,7 @@ public class GliderTests : MiniGameTest
 		new GameObject("End").transform.position = padAt;
 		var manager = new GameObject("ThermalManager", typeof(ThermalManager)).GetComponent<ThermalManager>();
 		manager.noofThermals = thermals;
-		manager.thermalBounds = Box("ThermalBounds", new Vector3(10, 0, 30), new Vector3(0.01f, 0.01f, 0.01f), true);
+		manager.thermalBounds = Box("ThermalBounds", new Vector3(courseX, 0, 30), new Vector3(0.01f, 0.01f, 0.01f), true);
 		manager.thermalPrefab = UnityHost.Prefab(() => new GameObject("Thermal", typeof(Thermal)));
 		manager.thermalPrefab.transform.localScale = Vector3.one * 10;
 		manager.landingPadPrefab = UnityHost.Prefab(() => Box("LandingPad", Vector3.zero, new Vector3(40, 1, 40), false, typeof(LandingPad)));
@@ -93,7 +95,7 @@ public class GliderTests : MiniGameTest
 		NoScriptErrors();
 		Assert.Null(GameObject.FindWithTag("Player"));
 
-		padAt = new Vector3(10, 500, 209);
+		padAt = padOnCourse;
 		Fly();
 		Seconds(1);
 		BrakeOntoThePad();
@@ -107,7 +109,7 @@ public class GliderTests : MiniGameTest
 		Fly();
 		Seconds(4);
 		Vector3 windVector = Glider.GetComponent<HangGlider>().windVector;
-		Assert.True((Glider.position.x - 10) * windVector.x > 0.1f * windVector.x * windVector.x, "drift " + Glider.position.x + " in wind " + windVector);
+		Assert.True((Glider.position.x - courseX) * windVector.x > 0.1f * windVector.x * windVector.x, "drift " + Glider.position.x + " in wind " + windVector);
 		float lift = Glider.position.y - (20 - 4);
 		Assert.True(lift > 0.5f, "thermal lift " + lift);
 		float heading = Glider.eulerAngles.y;
