@@ -85,10 +85,12 @@ public class ItemTests : IslandTest
 		Game.GetComponent<ItemManager>().EquipItem(Held("FlintSteel").GetComponent<Item>());
 		Tap(GameObject.Find("ItemButton"));
 		Assert.True(ItemManager.equipedItem.inUse);
+		Vector3 stood = Player.transform.position;
 		Tap(GameObject.Find("ItemButton"));
-		Frames(1);
+		Seconds(1);
 		Assert.Null(ItemManager.equipedItem);
 		Assert.Null(Held("FlintSteel"));
+		Assert.Equal(stood, Player.transform.position);
 	}
 
 	[Fact]

@@ -115,6 +115,23 @@ public class PuzzleCutsceneTests : IslandTest
 		Assert.NotNull(Held("Map"));
 		Assert.Equal("1", Game.GetComponent<BadgeManager>().ReturnBadgesString().Split(',')[9]);
 
+		// saved and resumed standing on the seen trigger's spot: nothing plays and the player walks
+		Seconds(1);
+		Tap(GameObject.Find("Quit"));
+		Click("QUIT & SAVE >");
+		menu.menuMode = 6;
+		Frames(1);
+		Click("Alex >");
+		Click("MAIN GAME >");
+		Click("RESUME SAVE GAME");
+		Frames(4);
+		NoScriptErrors();
+		Assert.False(Cutscene.isPlaying);
+		Vector3 stood = Player.transform.position;
+		ClickAt(300, 450);
+		Seconds(1);
+		Assert.NotEqual(stood, Player.transform.position);
+
 		Application.LoadLevel("Level0");
 		Frames(3);
 		Assert.Null(GameObject.Find("Intro"));

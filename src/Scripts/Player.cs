@@ -19,15 +19,14 @@ public class Player : MonoBehaviour {
 	
 	void ButtonPressed(bool pressed)
 	{
-		buttonPressed = pressed;
+		buttonPressed = pressed && Input.GetMouseButton(0);
 	}
 	
 	void Update () {
-		//a tap reaches the world when it is let go and no gui control took it; a press while paused (the puzzle's close button) is none
+		//a tap reaches the world when it is let go and no gui control or button took its press; a press while paused (the puzzle's close button) is none
 		if (Input.GetMouseButtonDown(0))
 		{
 			pressed = !pausePlayerMovement && !pausedLastFrame;
-			buttonPressed = false;
 		}
 		else if (Input.GetMouseButtonUp(0))
 		{
@@ -35,7 +34,7 @@ public class Player : MonoBehaviour {
 			{
 				Tap(Input.mousePosition);
 			}
-			pressed = false;
+			pressed = buttonPressed = false;
 		}
 		
 		if (walking && !pausePlayerMovement)

@@ -21,6 +21,6 @@ public class CutsceneTrigger : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
-		cutsceneToTrigger.StartCutscene();
+		if (!cutsceneToTrigger.played) cutsceneToTrigger.StartCutscene();
 	}
 }
