@@ -51,6 +51,14 @@ public abstract class GameTest : IDisposable
 	protected static void ClickField() { GUIControl f = UnityHost.Controls.First(c => c.kind == "TextField"); ClickAt(f.rect.x + 1, f.rect.y + 1); }
 	protected static void ClickAt(float x, float y) { UnityHost.Click(x, y); Frames(2); }
 
+	// The profile list, as the main menu's profile button opens it, and a click on one profile.
+	protected void OpenProfile(string label)
+	{
+		menu.menuMode = 6;
+		Frames(1);
+		Click(label);
+	}
+
 	protected static void NoScriptErrors() => Assert.True(UnityHost.Errors.Count == 0, string.Join("\n", UnityHost.Errors.Take(2)));
 
 	protected static void Tap(GameObject target) { Assert.True(UnityHost.Tap(target), target.name + " is not in view"); Frames(2); }

@@ -64,9 +64,7 @@ public class KayakTests : MiniGameTest
 		PlayerPrefs.SetString("playerName1", "Kim");
 		PlayerPrefs.SetInt("playerGender1", 1);
 		PlayerPrefs.SetString("storedQuests1", new string(',', 99));
-		menu.menuMode = 6;
-		Frames(1);
-		Click("Kim >");
+		OpenProfile("Kim >");
 		Play();
 		Assert.NotNull(GameObject.Find("PaddlerBoy(Clone)"));
 		Seconds(2);

@@ -108,9 +108,7 @@ public class MenuTests : GameTest
 	public void NewGameWithAnEmptyNameDoesNothing()
 	{
 		PlayerPrefs.SetString("playerName1", "Sam");
-		menu.menuMode = ProfileSelect;
-		Frames(1);
-		Click("Sam >");
+		OpenProfile("Sam >");
 		Click("MAIN GAME >");
 		ClickField();
 		UnityHost.Type("");

@@ -119,9 +119,7 @@ public class PuzzleCutsceneTests : IslandTest
 		Seconds(1);
 		Tap(GameObject.Find("Quit"));
 		Click("QUIT & SAVE >");
-		menu.menuMode = 6;
-		Frames(1);
-		Click("Alex >");
+		OpenProfile("Alex >");
 		Click("MAIN GAME >");
 		Click("RESUME SAVE GAME");
 		Frames(4);
