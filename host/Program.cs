@@ -25,7 +25,7 @@ public static class Program
 		PlayerPrefs.Save();
 	}
 
-	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+	static bool Number(string s, out float value) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
 	static bool Step(string command, string rest)
 	{
@@ -59,12 +59,14 @@ public static class Program
 				UnityHost.Frame();
 				return true;
 			case "axis":
-				if (parts.Length != 2) return false;
-				UnityHost.SetAxis(parts[0], Number(parts[1]));
+				if (parts.Length != 2 || !Number(parts[1], out float value)) return false;
+				UnityHost.SetAxis(parts[0], value);
 				UnityHost.Frame();
 				return true;
 			case "wait":
-				UnityHost.Run(parts.Length == 1 ? Number(parts[0]) : 1f);
+				float seconds = 1f;
+				if (parts.Length == 1 && !Number(parts[0], out seconds)) return false;
+				UnityHost.Run(seconds);
 				return true;
 		}
 		return false;

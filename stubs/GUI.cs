@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIContent, GUIStyle, GUISkin, GUIUtility, Event).
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIContent, GUIStyle, GUISkin, GUIUtility, Event, EventType).
 // Nothing is drawn: each OnGUI pass records the controls it draws, with their rects on screen, for the host to
 // show. A click given by the host is taken by the first Button, in the order drawn, whose rect holds it.
 using System;
@@ -24,9 +24,13 @@ namespace UnityEngine
 		public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip; }
 	}
 
+	// Each OnGUI pass here stands for a frame's repaint pass.
+	public enum EventType { Repaint }
+
 	public class Event
 	{
 		public Vector2 mousePosition;
+		public EventType type = EventType.Repaint;
 		public static Event current { get; internal set; } = new Event();
 	}
 

@@ -60,10 +60,9 @@ public class KayakTests : MiniGameTest
 	[Fact]
 	public void TheKayakFloatsDownTheRiverThroughGatesAndSavesItsTime()
 	{
-		// a boy's profile, as the save of a fresh game leaves it
+		// a boy's profile, as the save of a fresh game leaves it, with no quest progress stored
 		PlayerPrefs.SetString("playerName1", "Kim");
 		PlayerPrefs.SetInt("playerGender1", 1);
-		PlayerPrefs.SetString("storedQuests1", new string(',', 99));
 		OpenProfile("Kim >");
 		Play();
 		Assert.NotNull(GameObject.Find("PaddlerBoy(Clone)"));

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -14,6 +16,19 @@ public class MenuTests : GameTest
 		Click("PLAY GAME");
 		Assert.False(Shows("CHOOSE PROFILE"));
 		Assert.True(Shows("UNLICENSED"));
+	}
+
+	[Fact]
+	public void TheHostAnswersACommandWithABadNumberWithItsCommandsAndGoesOn()
+	{
+		var output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		Console.SetIn(new StringReader("axis Horizontal left\nwait soon\nclick CREDITS\nquit\n"));
+		try { Program.Main(); }
+		finally { Console.SetOut(console); }
+		Assert.Equal(2, output.ToString().Split("? commands").Length - 1);
+		Assert.Contains("Label \"CREDITS\"", output.ToString());
 	}
 
 	[Fact]

@@ -94,12 +94,17 @@ public class QuestTests : IslandTest
 		Quests(1);
 		GameObject farmer = GameObject.Find("Farmer");
 		farmer.GetComponent<Quest>().StartQuest(false);
+		overController.SaveGameState(1);
 		EquipDog();
 		Tap(farmer);
 		Click("NEXT >");
+		overController.SaveGameState(1);
+		Assert.Equal(string.Empty, PlayerPrefs.GetString("currentQuestName1"));
 		Application.LoadLevel("Level0");
 		Frames(3);
 		Assert.Null(GameObject.Find("Farmer").GetComponent<Quest>());
 		Assert.True(GameObject.Find("Baker").GetComponent<Quest>().questActive);
+		OpenInventory();
+		Assert.True(ShowsMessage("You have no outstanding tasks"));
 	}
 }

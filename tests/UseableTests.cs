@@ -89,6 +89,11 @@ public class UseableTests : IslandTest
 			Gate gate = MakeUseable<Gate>("Gate", 9, new Vector3(-2, 0.5f, 2));
 			gate.activated = true;
 			gate.useableTypeClass = "Gate";
+			Gate locked = MakeUseable<Gate>("LockedGate", 12, new Vector3(2, 0.5f, 2));
+			locked.activated = true;
+			locked.useableTypeClass = "Gate";
+			locked.useWith = stone.GetComponent<Item>();
+			locked.badgeReward = 2;
 		});
 		Transform gate = GameObject.Find("Gate").transform;
 		Assert.Equal(0, gate.localEulerAngles.y, 2);
@@ -96,6 +101,16 @@ public class UseableTests : IslandTest
 		Assert.Equal(224, gate.localEulerAngles.y, 2);
 		Tap(gate.gameObject);
 		Assert.Equal(0, gate.localEulerAngles.y, 2);
+
+		// a gate used with its item opens, gives its reward, and is open again when the level loads
+		Equip(stone);
+		Tap(GameObject.Find("LockedGate"));
+		Assert.Equal(224, GameObject.Find("LockedGate").transform.localEulerAngles.y, 2);
+		Frames(1);
+		Assert.Equal("1", Game.GetComponent<BadgeManager>().ReturnBadgesString().Split(',')[2]);
+		Application.LoadLevel("Level0");
+		Frames(3);
+		Assert.Equal(224, GameObject.Find("LockedGate").transform.localEulerAngles.y, 2);
 	}
 
 	[Fact]

@@ -5,14 +5,16 @@ public class HeadTorch : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		headtransform = GameObject.Find("Bip001 HeadNub").transform;
+		GameObject head = GameObject.Find("Bip001 HeadNub");
+		if(head != null) headtransform = head.transform;
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		if(headtransform == null)
 		{
-			headtransform = GameObject.Find("Bip001 HeadNub").transform;	
+			GameObject head = GameObject.Find("Bip001 HeadNub");
+			if(head != null) headtransform = head.transform;	
 		}
 		else
 		{

@@ -94,8 +94,10 @@ public class QuestManager : MonoBehaviour {
 						
 						if (completedQuests[quest.questID] == 1)
 						{
+							Quest storedQuest = currentQuest; string storedName = questName, storedDescription = questDescription; int storedCount = completionCount;
 							quest.StartQuest(false);
 							quest.FinishQuest(false);
+							currentQuest = storedQuest; questName = storedName; questDescription = storedDescription; completionCount = storedCount;
 						}
 						else
 						{
@@ -207,6 +209,8 @@ public class QuestManager : MonoBehaviour {
 			
 		
 		storedQuestsString = storedCompletedQuestString.Split (new[]{','});
+		noofStoredQuests = 0;
+		foreach (string storedString in storedQuestsString) if (storedString != string.Empty) noofStoredQuests++;
 	}
 	
 	//listeners

@@ -208,6 +208,7 @@ public class Cutscene : MonoBehaviour
 		}
 		else
 		{
+			if (mr == null) BuildPolys();
 			Activate();
 		}
 		isPlaying = true;
@@ -227,7 +228,7 @@ public class Cutscene : MonoBehaviour
 		
 		Debug.Log("Page = " + currentPage);
 		
-		if (pageTextures[currentPage] != null)
+		if (currentPage < totalNoofPages && pageTextures[currentPage] != null)
 		{
 			mr.material.mainTexture = pageTextures[currentPage];
 		}

@@ -5,7 +5,7 @@ public class DemoMenuGUI : MonoBehaviour
 	private const int DEMO_WINDOW_ID = 3;
 	public GUISkin demoSkin;
 	
-	private Rect demoWindowRect = new Rect(0,0,Screen.width,Screen.width);	
+	private Rect demoWindowRect = new Rect(0,0,Screen.width,Screen.height);	
 	
 	private OverController overController;
 	

@@ -232,7 +232,7 @@ public class ItemManager : MonoBehaviour {
 					DontDestroyOnLoad(o);
 					InventoryPanel.Add(o);
 				}
-				guiManager.eventText = craftItemOne.itemName + " and " + craftItemTwo.itemName + " combined to make " + o.GetComponent<Item>().itemName;
+				guiManager.eventText = craftItemOne.itemName + " and " + craftItemTwo.itemName + " combined to make " + craftItemOne.craftCreates.itemName;
 				Debug.Log("Removing Craft items " + craftItemOne.gameObject.name + " and " + craftItemTwo.gameObject.name);
 				if (craftItemOne.indestructable == false)
 				{	

@@ -11,13 +11,13 @@ public class Lantern : Item {
 	private GameObject helmetModelInstance = null;
 	
 	public void Use() {
-		base.Use();
-		
 		if(GameObject.Find("Directional light"))
 		{
 			inUse = false;
 			return;
 		}
+		
+		base.Use();
 		
 		
 		if(lightInstance == null)

@@ -9,6 +9,7 @@ public class Gate : Useable {
 	
 	void Start () {
 	
+		base.Start();
 		//set correct rotation based on starting state
 		
 		Vector3 eulerRotation;
@@ -26,6 +27,7 @@ public class Gate : Useable {
 	}
 	
 	void Update () {
+		base.Update();
 	}
 	
 	public void Used()

@@ -56,7 +56,7 @@ public class Useable : MonoBehaviour {
 	public int flagState = 0;
 	
 	public string useableName = string.Empty;
-	void Start () {
+	protected void Start () {
 	
 		if(useableName==string.Empty)
 		{

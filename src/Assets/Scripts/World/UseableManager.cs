@@ -137,9 +137,9 @@ public class UseableManager : MonoBehaviour {
 							fp.Used (thisUse.useWith.GetComponent<Item>().itemTypeClass);
 							break;
 
-						case "gate":
+						case "Gate":
 							Gate gt = (thisUse as Gate);
-							gt.Used (thisUse.useWith.GetComponent<Item>().itemTypeClass);
+							gt.Used ();
 							break;
 							
 						default:
@@ -255,9 +255,9 @@ public class UseableManager : MonoBehaviour {
 							fp.Used (ItemManager.equipedItem.itemTypeClass);
 							break;
 
-					case "gate":
+					case "Gate":
 							Gate gt = (useable as Gate);
-							gt.Used (useable.useWith.GetComponent<Item>().itemTypeClass);
+							gt.Used ();
 							break;
 					
 						default:

@@ -328,6 +328,10 @@ public class OverController : MonoBehaviour
 			PlayerPrefs.SetString("currentQuestDescription" + saveSlot, QuestManager.questDescription);
 			PlayerPrefs.SetInt("currentQuestCount" + saveSlot, QuestManager.completionCount);
 		}
+		else
+		{
+			PlayerPrefs.SetString("currentQuestName" + saveSlot, string.Empty);
+		}
 		
 		PlayerPrefs.SetInt("boardingUnlocked" + saveSlot, boardingUnlocked);
 		PlayerPrefs.SetInt("kayakingUnlocked" + saveSlot, kayakingUnlocked);
@@ -530,7 +534,8 @@ public class OverController : MonoBehaviour
 		
 		string storedQuestsString = PlayerPrefs.GetString("storedQuests" + saveSlot);
 		Debug.Log("storedQuests String = " + storedQuestsString);
-		storedQuestsArray = storedQuestsString.Split(',');
+		if(storedQuestsString.Split(',').Length > 1)
+			storedQuestsArray = storedQuestsString.Split(',');
 		
 		string playedCutscenesString = PlayerPrefs.GetString("playedCutscenes" + saveSlot);
 		Debug.Log("playedCutscenes String = " + playedCutscenesString);
@@ -626,7 +631,7 @@ public class OverController : MonoBehaviour
 		float step = 0.2f/timer;
 		while (i <= 0.2f) {
 			i += step * Time.deltaTime;
-			music.volume = Mathf.Lerp (start, end, i);
+			music.volume = Mathf.Lerp (start, end, i / 0.2f);
 			yield return new WaitForSeconds(step * Time.deltaTime);
 		}
 	}
@@ -839,6 +844,25 @@ public class OverController : MonoBehaviour
 			globalFlagsArray[i] = 0;
 		}
 		
+		for(int i=0;i<totalNoofPuzzles; i++)
+		{
+			completedPuzzlesArray[i] = 0;
+		}
+		
+		for(int i=0; i<totalNoofCutscenes; i++)
+		{
+			playedCutscenesArray[i] = 0;
+		}
+		
+		for(int i=0; i<totalNoofBadges; i++)
+		{
+			collectedBadgesArray[i] = 0;
+		}
+		
+		QuestManager.questName = string.Empty;
+		QuestManager.questDescription = string.Empty;
+		QuestManager.completionCount = 0;
+		
 		savedPos = Vector3.zero;
 		
 		levelToLoad = "Level_transition";
@@ -880,6 +904,9 @@ public class OverController : MonoBehaviour
 		
 		PlayerPrefs.SetString("inventory" + saveSlot, string.Empty);
 		PlayerPrefs.SetString("items" + saveSlot, string.Empty);
+		foreach(string progress in new[]{"activeUseables", "usedUseables", "destroyedUseables", "destroyedAnimals", "completedQuests", "activatedQuests", "startedQuests", "storedQuests", "playedCutscenes", "collectedBadges", "completedPuzzles", "currentQuestName", "currentQuestDescription"})
+			PlayerPrefs.SetString(progress + saveSlot, string.Empty);
+		PlayerPrefs.SetInt("currentQuestCount" + saveSlot, 0);
 		
 		string globalFlagsString = ReturnGlobalflagsString();
 		PlayerPrefs.SetString("globalFlags" + saveSlot, globalFlagsString);

@@ -171,7 +171,7 @@ public class myGUI : MonoBehaviour
 						}
 								} else {
 										GUI.Button (new Rect (10, (Screen.height - (height + 10)), (Screen.width - 20), height), message, styleName + "Dialogue");
-										messageTimer += Time.deltaTime;
+										if (Event.current.type == EventType.Repaint) messageTimer += Time.deltaTime;
 										if (messageTimer > messageTime) {
 												messageActive = false;
 										}
@@ -246,7 +246,7 @@ public class myGUI : MonoBehaviour
 						Touch touch = Input.touches [0];
 
 						//scroll the background if running on a phone
-						if (touch.phase == TouchPhase.Moved) {
+						if (touch.phase == TouchPhase.Moved && Event.current.type == EventType.Repaint) {
 								scrollPosition.y += touch.deltaPosition.y;
 						}
 				}
