@@ -66,6 +66,22 @@ public class BoardTests : MiniGameTest
 	}
 
 	[Fact]
+	public void TwoFingersSteerAndBoostTogether()
+	{
+		Play();
+		Seconds(3.2f);
+		GameObject boost = ScreenButton("BoardBoost", new Vector3(0.5f, 0, 1));
+		GameObject left = ScreenButton("BoardLeft", new Vector3(-0.5f, 0, 1));
+		float heading = GameObject.Find("Board").transform.eulerAngles.y;
+		UnityHost.SetTouches(Finger(left), Finger(boost));
+		Frames(1);
+		Assert.Equal(Board.MovementState.Jump, GameObject.Find("Board").GetComponent<Board>().movementState);
+		Seconds(0.5f);
+		UnityHost.SetTouches();
+		Assert.NotEqual(heading, GameObject.Find("Board").transform.eulerAngles.y, 1);
+	}
+
+	[Fact]
 	public void AStoppedBoarderFallsOffAndRespawnsAtTheNearestGate()
 	{
 		Play();

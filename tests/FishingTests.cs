@@ -99,6 +99,20 @@ public class FishingTests : MiniGameTest
 		ClickAt(480, 320);
 		Axis("Horizontal", 1, 5);
 		Frames(1);
-		Assert.Equal(40 + 75, GameObject.Find("Fisherman").transform.eulerAngles.y, 1);
+		Transform fisherman = GameObject.Find("Fisherman").transform;
+		Assert.Equal(40 + 75, fisherman.eulerAngles.y, 1);
+
+		// a finger on the left button turns; slid off onto a rock, it turns no more
+		GameObject left = ScreenButton("BoardLeft", new Vector3(-0.5f, 0, 1));
+		GameObject rock = ScreenButton("Rock", new Vector3(0.5f, 0, 1));
+		rock.tag = "Untagged";
+		UnityHost.SetTouches(Finger(left));
+		Seconds(0.5f);
+		Assert.True(fisherman.eulerAngles.y < 40 + 75 - 1);
+		UnityHost.SetTouches(Finger(rock));
+		Frames(2);
+		float heading = fisherman.eulerAngles.y;
+		Seconds(0.5f);
+		Assert.Equal(heading, fisherman.eulerAngles.y, 1);
 	}
 }

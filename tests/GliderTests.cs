@@ -9,7 +9,7 @@ public class GliderTests : MiniGameTest
 	// the course lies clear of the origin, where the hidden player stands
 	const float courseX = 10;
 	static readonly Vector3 padOnCourse = new Vector3(courseX, 500, 209);
-	Vector3 padAt = padOnCourse;
+	Vector3? padAt = padOnCourse;
 
 	public GliderTests() => UnityHost.SetLevelContent("level_glider1", () =>
 	{
@@ -28,7 +28,7 @@ public class GliderTests : MiniGameTest
 		brake.tag = "Button";
 		brake.transform.parent = glider.transform;
 		brake.transform.localPosition = new Vector3(-2, 1, 4);
-		new GameObject("End").transform.position = padAt;
+		if (padAt.HasValue) new GameObject("End").transform.position = padAt.Value;
 		var manager = new GameObject("ThermalManager", typeof(ThermalManager)).GetComponent<ThermalManager>();
 		manager.noofThermals = thermals;
 		manager.thermalBounds = Box("ThermalBounds", new Vector3(courseX, 0, 30), new Vector3(0.01f, 0.01f, 0.01f), true);
@@ -106,7 +106,12 @@ public class GliderTests : MiniGameTest
 	{
 		thermals = 1;
 		wind = 3;
+		padAt = null;
 		Fly();
+		// with no End in the level, the pad lands inside the thermal bounds
+		Vector3 pad = GameObject.Find("LandingPad(Clone)").transform.position;
+		Assert.InRange(pad.x, courseX - 0.005f, courseX + 0.005f);
+		Assert.InRange(pad.z, 30 - 0.005f, 30 + 0.005f);
 		Seconds(4);
 		Vector3 windVector = Glider.GetComponent<HangGlider>().windVector;
 		Assert.True((Glider.position.x - courseX) * windVector.x > 0.1f * windVector.x * windVector.x, "drift " + Glider.position.x + " in wind " + windVector);

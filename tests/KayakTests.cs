@@ -4,12 +4,12 @@ using Xunit;
 
 public class KayakTests : MiniGameTest
 {
-	float flowStrength = 2;
+	float flowStrength = 2, riverFrom = -200;
 
 	public KayakTests() => UnityHost.SetLevelContent("Level_kayak1", () =>
 	{
 		new GameObject("Start");
-		Box("WaterSource", Vector3.zero, new Vector3(40, 0, 400), true);
+		Box("WaterSource", new Vector3(0, 0, riverFrom + 200), new Vector3(40, 0, 400), true);
 		GameObject kayak = Box("Kayak", new Vector3(0, 0, 0), new Vector3(1, 0.5f, 3), false, typeof(Rigidbody), typeof(AudioSource), typeof(Kayak));
 		kayak.rigidbody.mass = 4;
 		Kayak script = kayak.GetComponent<Kayak>();
@@ -83,6 +83,16 @@ public class KayakTests : MiniGameTest
 	}
 
 	[Fact]
+	public void TheSternOfAKayakPastTheWaterIsNotBuoyed()
+	{
+		flowStrength = 0;
+		riverFrom = 0;
+		Play();
+		float stern = Kayak.transform.Find("Float2").position.y;
+		Assert.True(stern < -0.6f, "the stern is held up at " + stern);
+	}
+
+	[Fact]
 	public void SwipesPaddleForwardAndBackAndAHoldTurns()
 	{
 		flowStrength = 0;
@@ -102,5 +112,11 @@ public class KayakTests : MiniGameTest
 		UnityHost.SetTouches();
 		Frames(1);
 		Assert.NotEqual(heading, Kayak.transform.eulerAngles.y, 1);
+
+		// after the hold, a swipe is a swipe again
+		float before = Kayak.velocity.magnitude;
+		Swipe(new Vector2(200, 450), new Vector2(200, 150));
+		Seconds(0.5f);
+		Assert.True(Kayak.velocity.magnitude > before + 0.3f, "after the hold " + before + " -> " + Kayak.velocity.magnitude);
 	}
 }

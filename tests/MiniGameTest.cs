@@ -25,6 +25,20 @@ public abstract class MiniGameTest : GameTest
 		return go;
 	}
 
+	// A board button on the screen, carried by the main camera, and a finger held on it.
+	protected static GameObject ScreenButton(string name, Vector3 local)
+	{
+		GameObject button = Child(Camera.main.gameObject, name, local);
+		button.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.1f);
+		button.tag = "Button";
+		return button;
+	}
+	protected static Touch Finger(GameObject on)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(on.transform.position);
+		return new Touch { position = new Vector2(p.x, p.y), phase = TouchPhase.Stationary };
+	}
+
 	protected static GUIText Text(string name) => new GameObject(name, typeof(GUIText)).GetComponent<GUIText>();
 	protected static GUITexture[] StartNumbers() => Enumerable.Range(1, 3).Select(i => new GameObject("Start" + i, typeof(GUITexture)).GetComponent<GUITexture>()).ToArray();
 

@@ -11,16 +11,19 @@ public class WorldBuildingTests : MiniGameTest
 		Frames(2);
 	}
 
-	[Fact]
-	public void WaterSourceBuildsItsRiverMeshByRaysBetweenTheBanks()
+	// banks near the world origin and away from it
+	[Theory]
+	[InlineData(50)]
+	[InlineData(0)]
+	public void WaterSourceBuildsItsRiverMeshByRaysBetweenTheBanks(float x)
 	{
 		Load(() =>
 		{
-			Box("Ground", new Vector3(50, -0.5f, 50), new Vector3(40, 1, 200));
-			Box("RightBank", new Vector3(55.5f, 2, 320), new Vector3(1, 10, 660));
-			Box("LeftBank", new Vector3(44.5f, 2, 320), new Vector3(1, 10, 660));
+			Box("Ground", new Vector3(x, -0.5f, 50), new Vector3(40, 1, 200));
+			Box("RightBank", new Vector3(x + 5.5f, 2, 320), new Vector3(1, 10, 660));
+			Box("LeftBank", new Vector3(x - 5.5f, 2, 320), new Vector3(1, 10, 660));
 			var river = new GameObject("River", typeof(WaterSource));
-			river.transform.position = new Vector3(50, 1, 0);
+			river.transform.position = new Vector3(x, 1, 0);
 			WaterSource water = river.GetComponent<WaterSource>();
 			water.riverProbe = new GameObject("Probe");
 			water.marker = new GameObject("Marker");
@@ -29,14 +32,14 @@ public class WorldBuildingTests : MiniGameTest
 		});
 		GameObject built = GameObject.Find("River");
 		Vector3[] vertices = built.GetComponent<MeshFilter>().mesh.vertices;
-		Assert.Equal(new Vector3(55, 1, 0), vertices[0]);
-		Assert.Equal(new Vector3(45, 1, 0), vertices[1]);
-		Assert.Equal(new Vector3(55, 1, 10), vertices[2]);
-		Assert.Equal(new Vector3(45, 1, 10), vertices[3]);
+		Assert.Equal(new Vector3(x + 5, 1, 0), vertices[0]);
+		Assert.Equal(new Vector3(x - 5, 1, 0), vertices[1]);
+		Assert.Equal(new Vector3(x + 5, 1, 10), vertices[2]);
+		Assert.Equal(new Vector3(x - 5, 1, 10), vertices[3]);
 		Assert.Equal(new[] { 0, 1, 3, 2, 0, 3 }, built.GetComponent<MeshFilter>().mesh.triangles.Take(6));
 		MeshCollider collider = built.GetComponent<MeshCollider>();
 		Assert.True(collider.isTrigger);
-		Assert.True(Physics.Raycast(new Vector3(50, 0.5f, 5), Vector3.up, out RaycastHit hit));
+		Assert.True(Physics.Raycast(new Vector3(x, 0.5f, 5), Vector3.up, out RaycastHit hit));
 		Assert.Equal("River", hit.collider.name);
 		Assert.Equal(1, hit.point.y, 3);
 		Assert.Equal(Color.red, GameObject.Find("MarkerRed").renderer.material.color);

@@ -664,54 +664,47 @@ public class Board : MonoBehaviour
     void ClickOrTouch(){
         int touchCount = Input.touchCount;
 
-        if (touchCount > 0) {
-            for (int i = 0; i < touchCount; i++) {
+        //every finger is tested, so a steer button and boost can be held together; a finger that leaves a button lets it go
+        leftButton = false;
+        rightButton = false;
+        boostButton = false;
+
+        for (int i = 0; i < touchCount || i == 0; i++) {
+            if (touchCount > 0) {
                 Touch touch = Input.GetTouch(i);
                 touchPos = touch.position;
                 clickOrtouch = true;
+            } else if (Input.GetMouseButton(0)) {
+                touchPos = Input.mousePosition;
+                clickOrtouch = true;
             }
-        } else if (Input.GetMouseButton(0)) {
-            touchPos = Input.mousePosition;
-            clickOrtouch = true;
-        }
-        
-        if (clickOrtouch) {
-            clickOrtouch = false;
-            Ray ray = Camera.main.ScreenPointToRay(touchPos);
-            RaycastHit hit;
-            int layerMask = 1 << 8;          
-            // bit shift the index of the layer (8) to get a bit mask
-            layerMask = ~layerMask;          
-            // This would cast rays only against colliders in layer 8.
-            // But instead we want to collide against everything except layer 8. The ~ operator does this, it inverts a bitmask.
-            if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerMask)) {
-                if(hit.collider.tag == "Button"){
-                    
-                    if(hit.collider.name == "BoardLeft"){
-                        leftButton = true;
-                    }else if(hit.collider.name == "BoardRight"){
-                        rightButton = true;
-                    }
-                    if(hit.collider.name == "BoardBoost"){
-                        boostButton = true;
-                    }
-                    if(hit.collider.name == "Quit"){
-                        LevelFinished();
+            
+            if (clickOrtouch) {
+                clickOrtouch = false;
+                Ray ray = Camera.main.ScreenPointToRay(touchPos);
+                RaycastHit hit;
+                int layerMask = 1 << 8;          
+                // bit shift the index of the layer (8) to get a bit mask
+                layerMask = ~layerMask;          
+                // This would cast rays only against colliders in layer 8.
+                // But instead we want to collide against everything except layer 8. The ~ operator does this, it inverts a bitmask.
+                if (Physics.Raycast (ray, out hit, Mathf.Infinity, layerMask)) {
+                    if(hit.collider.tag == "Button"){
+                        
+                        if(hit.collider.name == "BoardLeft"){
+                            leftButton = true;
+                        }else if(hit.collider.name == "BoardRight"){
+                            rightButton = true;
+                        }
+                        if(hit.collider.name == "BoardBoost"){
+                            boostButton = true;
+                        }
+                        if(hit.collider.name == "Quit"){
+                            LevelFinished();
+                        }
                     }
                 }
             }
-            else
-            {
-                leftButton = false;
-                rightButton = false;
-                boostButton = false;
-            }
-        }
-        else
-        {
-            leftButton = false;
-            rightButton = false;
-            boostButton = false;
         }
 
     }

@@ -496,7 +496,7 @@ public class HangGlider : MonoBehaviour {
 		} else if(collision.collider.name == "GliderTarget")
 		{
 			TargetHit(1);
-			Destroy (collision.collider);
+			Destroy (collision.collider.gameObject);
 		}else if(collision.collider.name == "LandingPad" || collision.collider.name == "LandingPad(Clone)")
 		{
 			Debug.Log (" HIT Ground Speed = "+ groundSpeed);

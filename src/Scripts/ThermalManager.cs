@@ -41,8 +41,8 @@ public class ThermalManager : MonoBehaviour {
 			}
 			else
 			{
-				float randX = UnityEngine.Random.Range(thermalBounds.collider.bounds.min.x+(thermalBounds.collider.bounds.min.x*0.5f), thermalBounds.collider.bounds.max.x- (thermalBounds.collider.bounds.max.x*0.5f));
-				float randZs = UnityEngine.Random.Range(thermalBounds.collider.bounds.min.z+(thermalBounds.collider.bounds.min.z*0.5f), thermalBounds.collider.bounds.max.z-(thermalBounds.collider.bounds.max.z*0.5f));
+				float randX = UnityEngine.Random.Range(thermalBounds.collider.bounds.min.x+(thermalBounds.collider.bounds.extents.x*0.5f), thermalBounds.collider.bounds.max.x- (thermalBounds.collider.bounds.extents.x*0.5f));
+				float randZs = UnityEngine.Random.Range(thermalBounds.collider.bounds.min.z+(thermalBounds.collider.bounds.extents.z*0.5f), thermalBounds.collider.bounds.max.z-(thermalBounds.collider.bounds.extents.z*0.5f));
 				 randPos = new Vector3(randX, 500.0f,randZs);
 			}
 

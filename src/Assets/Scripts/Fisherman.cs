@@ -245,73 +245,60 @@ public class Fisherman : MonoBehaviour {
 
 	private void ClickOrTouch() {
 		int fingers = Input.touchCount;
-		if (fingers > 0){
-			for(var i = 0; i < fingers; i++){
+		//every finger is tested, so turning and reeling can be held together; a finger that leaves a button lets it go
+		bool wasReeling = reelButton;
+		leftButton = false;
+		rightButton = false;
+		reelButton = false;
+		reelClicked = false;
+		for(var i = 0; i < fingers || i == 0; i++){
+			if (fingers > 0){
 				Touch touch = Input.GetTouch(i);
 				touchPos = touch.position;
 				clickOrtouch = true;
 			}
-		}
-		else if(Input.GetMouseButton(0)){
-			touchPos = Input.mousePosition;
-			clickOrtouch = true;
-		}
+			else if(Input.GetMouseButton(0)){
+				touchPos = Input.mousePosition;
+				clickOrtouch = true;
+			}
 
-		if(clickOrtouch){
-			clickOrtouch = false;
-			Ray ray = Camera.main.ScreenPointToRay(touchPos);
-			RaycastHit hit;
-			int layerMask = 1 << 8;
-			
-			layerMask = ~layerMask;
-			
-			if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask))
-			{
+			if(clickOrtouch){
+				clickOrtouch = false;
+				Ray ray = Camera.main.ScreenPointToRay(touchPos);
+				RaycastHit hit;
+				int layerMask = 1 << 8;
 				
-				if(hit.collider.tag == "Button"){
-					if(hit.collider.name == "BoardLeft") {
-						leftButton = true;
-					}
-					else if( hit.collider.name == "BoardRight") {
-						rightButton = true;
-					}
+				layerMask = ~layerMask;
+				
+				if (Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask))
+				{
 					
-					if(hit.collider.name == "BoardBoost") {
-						if(!reelButton){
-							reelClicked = true;
+					if(hit.collider.tag == "Button"){
+						if(hit.collider.name == "BoardLeft") {
+							leftButton = true;
 						}
-						else {
-							reelClicked = false;
+						else if( hit.collider.name == "BoardRight") {
+							rightButton = true;
 						}
-						reelButton = true;
+						
+						if(hit.collider.name == "BoardBoost") {
+							if(!wasReeling){
+								reelClicked = true;
+							}
+							else {
+								reelClicked = false;
+							}
+							reelButton = true;
+						}
 					}
 				}
 			}
-			else {
-				if(reelButton){
-					reelClickOff = true;
-				}
-				else {
-					reelClickOff = false;
-				}
-				leftButton = false;
-				rightButton = false;
-				reelButton = false;
-				reelClicked = false;
-			}
+		}
+		if(wasReeling && !reelButton){
+			reelClickOff = true;
 		}
 		else {
-			
-			if(reelButton){
-				reelClickOff = true;
-			}
-			else {
-				reelClickOff = false;
-			}
-			leftButton = false;
-			rightButton = false;
-			reelButton = false;
-			reelClicked = false;
+			reelClickOff = false;
 		}
 	}
 

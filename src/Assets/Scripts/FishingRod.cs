@@ -25,7 +25,7 @@ public class FishingRod : MonoBehaviour {
 	void Update () {
 		if(fishingLine != null){
 			Vector3 diff = floatPosition.position - attachPoint.position;
-			Vector3 step = diff/noofLinSegments;
+			Vector3 step = diff/(noofLinSegments-1);
 			Vector3 pos;
 			int atFloor = 0;
 			for(int i=0; i<noofLinSegments; i++){

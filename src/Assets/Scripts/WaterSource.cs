@@ -308,7 +308,7 @@ public class WaterSource : MonoBehaviour {
 			}
 			
 
-			Vector3 distVec = newVertices[i*2] + newVertices[i*2+1];
+			Vector3 distVec = newVertices[i*2] - newVertices[i*2+1];
 			if(distVec.magnitude > (prevSize*2)){ //Making the river not super wide
 
 
@@ -342,7 +342,7 @@ public class WaterSource : MonoBehaviour {
 			}
 
 
-			distVec = newVertices[i*2] + newVertices[i*2+1];
+			distVec = newVertices[i*2] - newVertices[i*2+1];
 			prevSize = distVec.magnitude;
 
 

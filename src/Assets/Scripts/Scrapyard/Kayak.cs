@@ -189,6 +189,7 @@ public class Kayak : MonoBehaviour
 
         foreach (Transform t in bouyancyPoints)
         {
+            hitWater = false;
             Debug.DrawRay(t.position, Vector3.up * 100);
 
             if (Physics.Raycast(t.position, Vector3.up, out hit))
@@ -239,7 +240,7 @@ public class Kayak : MonoBehaviour
                 myGUI.miniGameStartScreen = false;
                 
                 myGUI.calibrationDone = false;
-                startNumbers[2].enabled = true;
+                startNumbers[2].enabled = !started;
                 ((myGUI)GameObject.Find("GameController(Clone)").GetComponent("myGUI")).enabled = false;              
             }
             return;
@@ -678,7 +679,7 @@ public class Kayak : MonoBehaviour
 
             if (holdTimer > 0.25f)
             {
-                swipeVector = mouseSwipeEnd - mouseSwipeStart;
+                swipeVector = Input.mousePosition - mouseSwipeStart;
                 if (swipeVector.magnitude < 3)
                 {
                     if (mouseSwipeStart.x < Screen.width * .5f)
@@ -828,6 +829,7 @@ public class Kayak : MonoBehaviour
 
             touchSwiping = false;
             mouseHeld = false;
+            holdTimer = 0;
         }
     }
 
