@@ -21,6 +21,6 @@ public class CutsceneTrigger : MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if (!cutsceneToTrigger.played) cutsceneToTrigger.StartCutscene();
+		if (cutsceneToTrigger && !cutsceneToTrigger.played) cutsceneToTrigger.StartCutscene();
 	}
 }
