@@ -33,7 +33,7 @@ public static class Program
 		switch (command)
 		{
 			case "click":
-				if (parts.Length == 2 && float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+				if (parts.Length == 2 && Number(parts[0], out float x) && Number(parts[1], out float y))
 					UnityHost.Click(x, y);
 				else
 				{

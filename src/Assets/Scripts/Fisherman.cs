@@ -250,7 +250,6 @@ public class Fisherman : MonoBehaviour {
 		leftButton = false;
 		rightButton = false;
 		reelButton = false;
-		reelClicked = false;
 		for(var i = 0; i < fingers || i == 0; i++){
 			if (fingers > 0){
 				Touch touch = Input.GetTouch(i);
@@ -282,24 +281,14 @@ public class Fisherman : MonoBehaviour {
 						}
 						
 						if(hit.collider.name == "BoardBoost") {
-							if(!wasReeling){
-								reelClicked = true;
-							}
-							else {
-								reelClicked = false;
-							}
 							reelButton = true;
 						}
 					}
 				}
 			}
 		}
-		if(wasReeling && !reelButton){
-			reelClickOff = true;
-		}
-		else {
-			reelClickOff = false;
-		}
+		reelClicked = reelButton && !wasReeling;
+		reelClickOff = wasReeling && !reelButton;
 	}
 
 	void OnGUI(){

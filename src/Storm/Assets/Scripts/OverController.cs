@@ -534,8 +534,9 @@ public class OverController : MonoBehaviour
 		
 		string storedQuestsString = PlayerPrefs.GetString("storedQuests" + saveSlot);
 		Debug.Log("storedQuests String = " + storedQuestsString);
-		if(storedQuestsString.Split(',').Length > 1)
-			storedQuestsArray = storedQuestsString.Split(',');
+		string[] storedQuestsStringArray = storedQuestsString.Split(',');
+		if(storedQuestsStringArray.Length > 1)
+			storedQuestsArray = storedQuestsStringArray;
 		
 		string playedCutscenesString = PlayerPrefs.GetString("playedCutscenes" + saveSlot);
 		Debug.Log("playedCutscenes String = " + playedCutscenesString);
