@@ -132,7 +132,7 @@ public class Board : MonoBehaviour
         
         
 
-        boarderAnimation = playerDummyInstance.GetComponent<Animation>()  as Animation;
+        boarderAnimation = playerDummyInstance.GetComponent<Animation>();
         boarderAnimation.CrossFade("Idle");
 
         movementState = MovementState.Idle;

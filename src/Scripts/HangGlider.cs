@@ -140,7 +140,7 @@ public class HangGlider : MonoBehaviour {
 		speedBarInstance = sbInstance.GetComponent<Bar>();
 		speedBarInstance.right = false;	
 	
-		GameObject abInstance = (GameObject) GameObject.Instantiate (speedBarPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject abInstance = GameObject.Instantiate (speedBarPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 		abInstance.transform.parent =  Camera.main.transform;
 		altBarInstance = abInstance.GetComponent<Bar>();
 		altBarInstance.top = true;	
@@ -149,7 +149,7 @@ public class HangGlider : MonoBehaviour {
 		// Break button UI elem
 		breakButtonInstance =  GameObject.Find ("Break").GetComponent<Button>();
 
-		gliderAnimation = (Animation) gameObject.GetComponent<Animation>();
+		gliderAnimation = gameObject.GetComponent<Animation>();
 		gliderAnimation.CrossFade("Idle");
 		movementState = MovementState.Idle;
 

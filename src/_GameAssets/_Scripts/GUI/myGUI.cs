@@ -52,7 +52,7 @@ public class myGUI : MonoBehaviour
 
 				Messenger<string>.AddListener ("event message", EventMessage);
 				Messenger<string,Texture>.AddListener ("event message image", EventMessageImage);
-				mapTexture = (Texture)Resources.Load ("Maps/" + Application.loadedLevelName) as Texture;
+				mapTexture = Resources.Load ("Maps/" + Application.loadedLevelName) as Texture;
 
 
 				if (mapTexture == null) {
@@ -86,7 +86,7 @@ public class myGUI : MonoBehaviour
 				} else {
 
 						mapTexture = null;
-						mapTexture = (Texture)Resources.Load ("Maps/" + Application.loadedLevelName) as Texture;
+						mapTexture = Resources.Load ("Maps/" + Application.loadedLevelName) as Texture;
 
 						if (mapTexture == null) {
 								Debug.Log ("Map is null==========================");
