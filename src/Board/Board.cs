@@ -346,7 +346,6 @@ public class Board : MonoBehaviour
             //Pushing control for moving the player
             //kept the arrow keys for ease of use on pc
             ClickOrTouch();
-            float redY = Input.acceleration.y;
 
             if (Input.GetAxis("Horizontal") > 0 || rightButton)
             {

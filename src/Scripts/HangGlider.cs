@@ -723,9 +723,7 @@ public class HangGlider : MonoBehaviour {
 	void calibrateAccelerometer()
 	{
 		
-			Vector3 accel = Vector3.zero;
-
-			accel = Input.acceleration;
+			Vector3 accel = Input.acceleration;
 			Quaternion accelerometerAdjustmentRotation = Quaternion.FromToRotation(new Vector3(0.0f,0.0f,-1.0f), accel);
 			Matrix4x4 adjustment = Matrix4x4.TRS(Vector3.zero, accelerometerAdjustmentRotation, new Vector3(1.0f,1.0f,1.0f));
 			
@@ -782,9 +780,7 @@ public class HangGlider : MonoBehaviour {
 	{
 		
 		// Touch Support.
-		int touchImpulseCount =0;	
-		
-		touchImpulseCount = Input.touchCount;		
+		int touchImpulseCount = Input.touchCount;		
 		
 		if ( touchImpulseCount > 0 ) {
 			for ( int i = 0; i <touchImpulseCount; ++i ) {

@@ -163,7 +163,6 @@ public class GameCamera : MonoBehaviour {
 				cameraPosition.y = playerTransform.position.y + cameraHeight*1.2f;
 				
 				transform.position = Vector3.Lerp(transform.position,cameraPosition , speed);
-				speed = 19.5f;
 				lookAtPoint = Vector3.Lerp(lookAtPoint, playerTransform.position, 0.5f);
 				transform.LookAt(lookAtPoint);
 			}

@@ -7,7 +7,7 @@ public class FirePlace : Useable {
 	void Start () {
 	
 		base.Start();
-		GameObject fire = Instantiate(fireParticles,transform.position,transform.rotation) as GameObject;
+		Instantiate(fireParticles,transform.position,transform.rotation);
 	}
 	
 	void Update () {
