@@ -219,16 +219,16 @@ public class Board : MonoBehaviour
 
             boardBody.velocity = Vector3.zero;
 
-            int starttimer = Mathf.FloorToInt(startTimer);
-            starttimer ++;
+            int countdownNumber = Mathf.FloorToInt(startTimer);
+            countdownNumber ++;
 
             startNumbers[0].enabled = false;
             startNumbers[1].enabled = false;
             startNumbers[2].enabled = false;
 
-            if (starttimer > 0)
+            if (countdownNumber > 0)
             {
-                startNumbers[starttimer - 1].enabled = true;
+                startNumbers[countdownNumber - 1].enabled = true;
             }
             wheelSound.volume = 0;
             dustEmitter.minEmission = 0;
@@ -489,9 +489,9 @@ public class Board : MonoBehaviour
         }
 
         RaycastHit hitInfo;
-        Vector3 fwd = transform.position;
-        Debug.DrawRay(fwd, -(transform.up * 200), Color.green);
-        if (Physics.Raycast(fwd, -transform.up, out hitInfo))
+        Vector3 rayOrigin = transform.position;
+        Debug.DrawRay(rayOrigin, -(transform.up * 200), Color.green);
+        if (Physics.Raycast(rayOrigin, -transform.up, out hitInfo))
         {
             if (hitInfo.collider.name == "MB_collision" || hitInfo.collider.name == "BoardingGate(Clone)")
             {

@@ -305,14 +305,14 @@ public class HangGlider : MonoBehaviour {
 			gliderTransform.Rotate(0,0,(tiltAcceleration*smoothDeltaTime));
 		}
 		// Turn Left - Right based on tilt angle
-		float thetilt= glideAccel.y;
-		if(thetilt >0)
+		float turnTilt= glideAccel.y;
+		if(turnTilt >0)
 		{
-			gliderTransform.Rotate(0,0,tiltAcceleration*(Mathf.Abs(thetilt*2))*smoothDeltaTime);
+			gliderTransform.Rotate(0,0,tiltAcceleration*(Mathf.Abs(turnTilt*2))*smoothDeltaTime);
 		}
-		else if(thetilt <0)
+		else if(turnTilt <0)
 		{
-			gliderTransform.Rotate(0,0,(-tiltAcceleration*(Mathf.Abs(thetilt*2))*smoothDeltaTime));
+			gliderTransform.Rotate(0,0,(-tiltAcceleration*(Mathf.Abs(turnTilt*2))*smoothDeltaTime));
 		}
 
 
@@ -356,14 +356,14 @@ public class HangGlider : MonoBehaviour {
 		framecounter++;
 
 		// Tilt up down based on tilt
-		float thetilt2= glideAccel.x;
-		if(thetilt2 <0)
+		float pitchTilt= glideAccel.x;
+		if(pitchTilt <0)
 		{
-			gliderTransform.Rotate(-(tiltAcceleration*(Mathf.Abs(thetilt2*2))*smoothDeltaTime),0,0);
+			gliderTransform.Rotate(-(tiltAcceleration*(Mathf.Abs(pitchTilt*2))*smoothDeltaTime),0,0);
 		}
-		else if(thetilt2 >0)
+		else if(pitchTilt >0)
 		{
-			gliderTransform.Rotate((tiltAcceleration*(Mathf.Abs(thetilt2*2))*smoothDeltaTime),0,0);
+			gliderTransform.Rotate((tiltAcceleration*(Mathf.Abs(pitchTilt*2))*smoothDeltaTime),0,0);
 		}
 
 
@@ -402,9 +402,9 @@ public class HangGlider : MonoBehaviour {
 		}
 
 		// Move Forward of all the speed logic above +  Fall speed
-		Vector3 rateOfDecent2 = new Vector3(0,rateOfDecent * smoothDeltaTime, 0);
+		Vector3 descentStep = new Vector3(0,rateOfDecent * smoothDeltaTime, 0);
 		lastPos = gameObject.transform.position;
-		gliderTransform.position -= (fallSpeed*smoothDeltaTime) + rateOfDecent2;
+		gliderTransform.position -= (fallSpeed*smoothDeltaTime) + descentStep;
 		gliderTransform.position += gliderTransform.forward*currentSpeed*smoothDeltaTime;
 
 		// Calculate distance

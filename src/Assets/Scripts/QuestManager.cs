@@ -179,30 +179,30 @@ public class QuestManager : MonoBehaviour {
 	
 	public void LoadQuestStrings(string completedString, string activatedString, string startedString, string storedCompletedQuestString)
 	{
-		string[] passedArray = completedString.Split( new[]{','} );
+		string[] completedSplitString = completedString.Split( new[]{','} );
 		for (int index = 0; index < totalNoofQuests; index++)
 			{
 				int convertvalue;
-				int.TryParse(passedArray[index],out convertvalue);
+				int.TryParse(completedSplitString[index],out convertvalue);
 				
 				completedQuests[index] = convertvalue;
 			}
 	
-		string[] passedArray2 = activatedString.Split( new[]{','} );
+		string[] activatedSplitString = activatedString.Split( new[]{','} );
 		for (int index = 0; index < totalNoofQuests; index++)
 		{
 			int convertvalue;
-			int.TryParse(passedArray2[index],out convertvalue);
+			int.TryParse(activatedSplitString[index],out convertvalue);
 			
 			activatedQuests[index] = convertvalue;
 		}
 		
 		
-		string[] passedArray3 = startedString.Split( new[]{','} );
+		string[] startedSplitString = startedString.Split( new[]{','} );
 		for (int index = 0; index < totalNoofQuests; index++)
 		{
 			int convertvalue;
-			int.TryParse(passedArray3[index],out convertvalue);
+			int.TryParse(startedSplitString[index],out convertvalue);
 			
 			startedQuests[index] = convertvalue;
 		}

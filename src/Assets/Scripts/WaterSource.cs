@@ -382,10 +382,10 @@ public class WaterSource : MonoBehaviour {
 	//Just as a way to view the normals
 	void Update(){
 		Mesh m = GetComponent<MeshFilter>().mesh;
-		Vector3[] normals = m.vertices;
+		Vector3[] vertices = m.vertices;
 
-		Vector3[] noms = m.normals;
-		for (var i = 0; i < normals.Length; i++)
-			Debug.DrawRay(normals[i], noms[i]);
+		Vector3[] normals = m.normals;
+		for (var i = 0; i < vertices.Length; i++)
+			Debug.DrawRay(vertices[i], normals[i]);
 	}
 }

@@ -259,16 +259,16 @@ public class Kayak : MonoBehaviour
                 started = true;
             }
 
-            int tmp = Mathf.FloorToInt(startTimer);
-            tmp++;
+            int countdownNumber = Mathf.FloorToInt(startTimer);
+            countdownNumber++;
 
             startNumbers[0].enabled = false;
             startNumbers[1].enabled = false;
             startNumbers[2].enabled = false;
 
-            if (tmp > 0)
+            if (countdownNumber > 0)
             {
-                startNumbers[tmp - 1].enabled = true;
+                startNumbers[countdownNumber - 1].enabled = true;
             }
 
             return;
