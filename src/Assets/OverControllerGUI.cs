@@ -30,7 +30,7 @@ public class OvercontrollerGUI : MonoBehaviour {
 	private const int MENU_MODE_SCOUTS=8;
 	private const int MENU_MODE_PROFILE_EDIT=10;
 	private const int MENU_MODE_MINIGAME=11;
-	private const int MENU_MODE_CREDITS=16;
+	public const int MENU_MODE_CREDITS=16;
 	private const int MENU_MODE_BEAR_GRYLLS_INTRO=17;
 	private const int MENU_MODE_GAMESELECT=0;
 	private const int MENU_MODE_HG_GAME=18;

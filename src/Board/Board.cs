@@ -358,7 +358,7 @@ public class Board : MonoBehaviour
                     stateStarted = true;
                 }
             }
-            else if (Input.GetAxis("Horizontal") < -0 || leftButton)
+            else if (Input.GetAxis("Horizontal") < 0 || leftButton)
             {
                 currentBoardOrientation.y -= turnSpeed * deltaTime;
                 launchOrientation.y -= turnSpeed * deltaTime;

@@ -312,7 +312,7 @@ public class Cutscene : MonoBehaviour
 		
 		if(endGame)
 		{
-			GameObject.Find("OverController").GetComponent<OvercontrollerGUI>().menuMode = 16;
+			GameObject.Find("OverController").GetComponent<OvercontrollerGUI>().menuMode = OvercontrollerGUI.MENU_MODE_CREDITS;
 			//go back to main menu
 			Application.LoadLevel("MainMenu");
 		}
