@@ -94,10 +94,16 @@ public class QuestManager : MonoBehaviour {
 						
 						if (completedQuests[quest.questID] == 1)
 						{
-							Quest storedQuest = currentQuest; string storedName = questName, storedDescription = questDescription; int storedCount = completionCount;
+							Quest storedQuest = currentQuest;
+							string storedName = questName;
+							string storedDescription = questDescription;
+							int storedCount = completionCount;
 							quest.StartQuest(false);
 							quest.FinishQuest(false);
-							currentQuest = storedQuest; questName = storedName; questDescription = storedDescription; completionCount = storedCount;
+							currentQuest = storedQuest;
+							questName = storedName;
+							questDescription = storedDescription;
+							completionCount = storedCount;
 						}
 						else
 						{
@@ -210,7 +216,9 @@ public class QuestManager : MonoBehaviour {
 		
 		storedQuestsString = storedCompletedQuestString.Split (new[]{','});
 		noofStoredQuests = 0;
-		foreach (string storedString in storedQuestsString) if (storedString != string.Empty) noofStoredQuests++;
+		foreach (string storedString in storedQuestsString)
+			if (storedString != string.Empty)
+				noofStoredQuests++;
 	}
 	
 	//listeners
